@@ -1,0 +1,62 @@
+using UnityEngine;
+/// <summary>
+/// Plays a random clip from the Animation component every 5 to 10 seconds.
+/// </summary>
+public class AnimalRandomAnimator : MonoBehaviour {
+
+	Animation anim ;
+	float myTimer;
+	int curIdx = 0;
+	Transform targetTransform;
+	void Start () {
+		anim = gameObject.GetComponent<Animation>();
+		myTimer = Time.time;
+	}
+
+	/// <summary>
+	/// An index past the clip list still sets curIdx and falls back to the default clip.
+	/// </summary>
+	AnimationClip GetClipByIndex(int index)
+	{
+		int i = 0;
+		foreach (AnimationState state in anim) 
+		{
+			if(i == index)
+			{
+				curIdx = index;
+				return state.clip;
+			}
+				
+			i++;
+		}
+
+		curIdx = index;
+		return anim.clip;
+	}
+
+	
+	void Update () {
+		if (Time.time >= myTimer) 
+		{
+			var fndtarg = GameObject.FindGameObjectsWithTag ("Zombies");
+			gameObject.GetComponent<Animation> ().clip = GetClipByIndex(UnityEngine.Random.Range (0, anim.GetClipCount()));
+			gameObject.GetComponent<Animation> ().Play (PlayMode.StopAll);
+			myTimer = Time.time + UnityEngine.Random.Range(5f,10f);
+
+			// The int upper bound is exclusive, so with Length - 1 the last zombie is never
+			// picked.
+			targetTransform = fndtarg [UnityEngine.Random.Range (0, fndtarg.Length - 1)].transform;
+
+			myTimer = Time.time + UnityEngine.Random.Range (5f, 10f);
+			fndtarg = null;
+
+
+		}
+
+		// Clip indices 1 and 2 turn this animal towards the chosen zombie's rotation.
+		if(curIdx == 1 || curIdx == 2)
+		{
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetTransform.rotation, Time.deltaTime * 1f);
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Linq;
+using DefItems;
+using ExtMet = DefItems.ExtMet;
+using PlayerProfile = DefItems.PlayerProfile;
+
+public class ResetParamAnimation : StateMachineBehaviour {
+
+	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        // Status 0 clears Action 3. Status 2 applies a hit or a death. Status 4 picks a death
+        // animation.
+        switch (animator.GetInteger("ActionStatus"))
+        {
+            case 0:
+                if (animator.GetInteger("Action") == 3) { animator.SetInteger("Action", 0); }
+                break;
+            case 2:
+                //  Hitten by Zombie
+                if (animator.GetInteger("CurrentLife") <= 0)
+                {
+                    animator.SetInteger("ActionStatus", 4);
+                    // A random whole number from 1 to MaxDeath. With MaxDeath 3 it gives 1, 2 or
+                    // 3.
+                    animator.SetFloat("ActionLevel", Mathf.RoundToInt(UnityEngine.Random.Range(1f,
+                        animator.GetFloat("MaxDeath"))));
+                    CharacterSetter.PlayerLife = 0;
+                    DefItems.GS.PlayAISound(animator.gameObject.GetComponent<HumanConfigure>().DeadSounds.ToList(),
+                        CharacterSetter.CurrentNearEnemy ?? LstGO.PlayerCharacter, false);
+                }
+                else
+                {
+                    // The int overload excludes 2, so the multiplier is always 1. CurrentHit 10
+                    // takes 10 life.
+                    CharacterSetter.PlayerLife -= animator.GetInteger("CurrentHit") * 
+                        UnityEngine.Random.Range(1, 2);
+                    animator.SetFloat("ActionLevel", Mathf.RoundToInt(UnityEngine.Random.Range(1f, 
+                        animator.GetFloat("MaxHit"))));
+                    DefItems.GS.PlayAISound(animator.gameObject.GetComponent<HumanConfigure>().HitSounds.ToList(),
+                        animator.gameObject, false);
+                }
+                break;
+            case 4:
+                animator.SetFloat("ActionLevel", Mathf.RoundToInt(UnityEngine.Random.Range(1f, 
+                    animator.GetFloat("MaxDeath"))));
+                break;
+        }
+    }
+
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        // Living characters go back to status 0. Otherwise an interstitial is loaded and the
+        // profile saved.
+        if (animator.GetInteger("CurrentLife") > 0) { 
+            animator.SetInteger("ActionStatus", 0);
+        }
+        else
+        {
+            LstGO.CardboardMain.GetComponent<VRModeEnabled>().AdsDsplyr.LoadInterstitial();
+            CharacterSetter.SaveProfile();
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+using Fungus;
+using DG.Tweening;
+using UnityEngine.SceneManagement;
+using admob;
+
+public class SetAction : MonoBehaviour {
+
+	public GameObject obj;
+	private TextMesh  CurrentAction;
+
+	void Start()
+	{
+	  CurrentAction= obj.GetComponent<TextMesh>();
+	}
+
+	void Update ()
+	{
+		
+	  // Cleared every frame so the label stays empty while the character is idle or the scene is
+	  // not listed below.
+	  CurrentAction.text = String.Empty;
+		if (DefItems.LstGO.PlayerCharacter.GetComponent<Animator> ().GetInteger ("Action") != 0) {
+			switch (DefItems.GS.GetCurrentScene) {
+				case "MARSDISCO":
+					{
+						CurrentAction.text = "Dancing";
+					}
+					break;	
+				case "CLUBDREDD":
+					{
+						CurrentAction.text = "Cheering";
+					}
+					break;	
+			}
+		}
+	  
+	}
+}
