@@ -3,6 +3,7 @@ using DefItems;
 using System;
 using UnityStandardAssets.Characters.ThirdPerson;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public class HumanConfigure : MonoBehaviour
 {
@@ -24,6 +25,7 @@ public class HumanConfigure : MonoBehaviour
     /// </summary>
     void Start()
     {        
+        CharacterSetter.LoadProfile();
         curAudio = gameObject.AddComponent<AudioSource>();
         curAudio = gameObject.AddComponent<AudioSource>();
         curAudio = gameObject.AddComponent<AudioSource>();
@@ -44,6 +46,9 @@ public class HumanConfigure : MonoBehaviour
         CharacterSetter.ChangeClothes(PlayerProfile.CharacterType);
         CharacterSetter.SelLeftWeapon(PlayerProfile.WeaponLeft);
         CharacterSetter.SelRightWeapon(PlayerProfile.WeaponRight);
+        LstGO.drpWear.GetComponent<Dropdown>().onValueChanged.AddListener(CharacterSetter.ChangeClothes);
+        LstGO.drpLeftWeapon.GetComponent<Dropdown>().onValueChanged.AddListener(CharacterSetter.SelLeftWeapon);
+        LstGO.drpRightWeapon.GetComponent<Dropdown>().onValueChanged.AddListener(CharacterSetter.SelRightWeapon);
     }
 
     void Update()

@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
-using Fungus;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
-using admob;
 
 public class SetAction : MonoBehaviour {
 

@@ -1,8 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
-using Fungus;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
-using UnityStandardAssets.Cameras;
 using UnityEngine.SceneManagement;
 using Facebook.Unity;
 
@@ -134,7 +133,7 @@ namespace DefItems
         /// enabled; a clip with the same name as the last one played is skipped, so one clip never
         /// plays twice in a row.
         /// </summary>
-        public static void PlayAISound(List<AudioClip> clp, GameObject enemy, bool isStopPlayingSound)
+        public static void PlayAISound(List<AudioClip> clp, GameObject enemy, bool isStopPlayingSound = false)
         {
             // Any failure, such as a missing controller or an empty source list, ends the call
             // silently.
@@ -199,7 +198,7 @@ namespace DefItems
         /// Picks a point scattered by up to ±randoms around dest in x and z, at src's height so
         /// LookAt stays level.
         /// </summary>
-        public static Vector3 ForwardObject(GameObject src, GameObject dest, float randoms)
+        public static Vector3 ForwardObject(GameObject src, GameObject dest, float randoms = 0)
         {
             try
             {
@@ -212,7 +211,7 @@ namespace DefItems
         /// Uses dest's negated x and z, which mirrors through the world origin rather than away
         /// from src.
         /// </summary>
-        public static Vector3 BackObject(GameObject src, GameObject dest, float randoms)
+        public static Vector3 BackObject(GameObject src, GameObject dest, float randoms = 0)
         {
             return new Vector3(ExtMet.RangeIncDec(dest.transform.position.x * -1, randoms * -1, randoms), src.transform.position.y, ExtMet.RangeIncDec(dest.transform.position.z * -1, randoms * -1, randoms));
         }

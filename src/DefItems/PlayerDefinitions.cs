@@ -490,7 +490,7 @@ namespace DefItems{
 		/// </summary>
 		/// <param name="animator">Animator.</param>
 		/// <param name="actionStatus">Action status.</param>
-		public static void DoRandomActions(Animator animator, int actionStatus){
+		public static void DoRandomActions(Animator animator, int actionStatus = (int)cs.Walking){
 			// Unlike MakeAttack, this sets the status and plays a walk sound on every call.
 			animator.SetInteger ("ActionStatus", actionStatus);
 			animator.SetFloat ("ActionLevel", GS.GetRndRange(1.0f, animator.GetFloat ("MaxAI")));
