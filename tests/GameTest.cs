@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DefItems;
 using UnityEngine;
@@ -15,19 +17,28 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath = Directory.CreateTempSubdirectory("game").FullName;
 
+    /// <summary>The game's static fields as loaded, before any test ran.</summary>
+    static readonly (FieldInfo Field, object Value)[] Initial = new[] { typeof(PlayerProfile), typeof(GS), typeof(CharacterSetter), typeof(ExtMet) }
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         Engine.Reset();
         Application.persistentDataPath = DataPath;
-        foreach (var type in new[] { typeof(PlayerProfile), typeof(GS), typeof(CharacterSetter), typeof(ExtMet) })
-        {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral && !f.IsInitOnly) { f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null); }
-            }
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var (field, value) in Initial) { field.SetValue(null, value is IList list ? Activator.CreateInstance(value.GetType(), list) : value); }
     }
 
     public void Dispose() => Directory.Delete(DataPath, true);
+
+    /// <summary>Loads one of the example's scenes.</summary>
+    protected static void Load(string scene)
+    {
+        Scenes.Register();
+        Engine.LoadScene(scene);
+    }
+
+    protected static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
+
+    protected static string Hud(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
 }

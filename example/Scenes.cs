@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.Characters.ThirdPerson;
+
+/// <summary>
+/// The scenes, as the Unity editor would hold them: the objects that the scripts look up, their
+/// components and settings, and the animator controllers. The start and the tests load them.
+/// </summary>
+public static class Scenes
+{
+    public const string City = "BELROLIO";
+
+    public static void Register()
+    {
+        Engine.RegisterAsset("Player", PlayerController());
+        Engine.RegisterAsset("AI", AIController());
+        Engine.RegisterScene(City, BuildCity);
+    }
+
+    // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Controllers ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
+
+    /// <summary>The player: dead, hit, attacking (melee) or idle.</summary>
+    static RuntimeAnimatorController PlayerController() => new RuntimeAnimatorController
+    {
+        states = new List<AnimatorState>
+        {
+            new AnimatorState { name = "Dead", length = 3f, conditionParameter = "ActionStatus", conditionValue = 4, behaviours = new StateMachineBehaviour[] { new ResetParamAnimation() } },
+            new AnimatorState { name = "Hit", length = 0.5f, conditionParameter = "ActionStatus", conditionValue = 2, behaviours = new StateMachineBehaviour[] { new ResetParamAnimation() } },
+            new AnimatorState { name = "Attack", length = 1f, conditionParameter = "Action", conditionValue = 2, behaviours = new StateMachineBehaviour[] { new ResetParamAnimation(), new AttackMelee() } },
+            new AnimatorState { name = "Idle", length = 1f, behaviours = new StateMachineBehaviour[] { new ResetParamAnimation() } },
+        },
+        parameters = new Dictionary<string, object>
+        {
+            ["Action"] = 0, ["ActionStatus"] = 0, ["ActionLevel"] = 0f, ["CurrentLife"] = 200, ["CurrentHit"] = 0,
+            ["MaxMelee"] = 3f, ["MaxHit"] = 2f, ["MaxDeath"] = 2f,
+        },
+    };
+
+    /// <summary>Zombies, humans and armies: one state that picks the next action each time it is entered.</summary>
+    static RuntimeAnimatorController AIController() => new RuntimeAnimatorController
+    {
+        states = new List<AnimatorState>
+        {
+            new AnimatorState { name = "Act", length = 2f, behaviours = new StateMachineBehaviour[] { new GenerateNextAnimation(), new ResetAIAnimation(), new GetInitialLoc() } },
+        },
+        parameters = new Dictionary<string, object>
+        {
+            ["Action"] = 2, ["ActionStatus"] = 0, ["ActionLevel"] = 0f, ["CurrentLife"] = 0, ["CurrentHit"] = 0, ["HitByMain"] = false,
+            ["CollideMaxValue"] = 20f, ["MinAttackLife"] = 10,
+            ["MaxFight"] = 3f, ["MaxAI"] = 3f, ["MaxRetreat"] = 2f, ["MaxHit"] = 2f, ["MaxCollapse"] = 2f, ["MaxDeath"] = 2f,
+            ["MaxDance"] = 3f, ["MaxCheer"] = 3f, ["MaxSitting"] = 2f,
+            ["IsInit"] = true, ["Stage"] = 0,
+        },
+    };
+
+    // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Scenes ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
+
+    static void BuildCity()
+    {
+        Terrain("CityTerrain");
+        PlayerRig();
+        var zombie = Character("Zombies", new Vector3(40, 200, 40), "Human", "MainCharacter", "Armies");
+        Character("Human", new Vector3(-40, 200, 60), "Zombies");
+        Character("Armies", new Vector3(60, 200, -60), "Zombies");
+
+        var enemies = Make("AddEnemies", position: new Vector3(0, 0, 25)).AddComponent<AddEnemies>();
+        enemies.AC = "AI"; enemies.maxPeople = 3; enemies.timeInterval = 1f;
+        enemies.minX = enemies.maxX = enemies.minZ = enemies.maxZ = 10f;
+        var humans = Make("AddHuman", position: new Vector3(0, 0, 45)).AddComponent<AddHuman>();
+        humans.AC = "AI"; humans.maxPeople = 3; humans.timeInterval = 1f;
+        humans.minX = humans.maxX = humans.minZ = humans.maxZ = 10f;
+
+        Make("LifeStream", position: new Vector3(0, 200, -150)).AddComponent<LifeStream>();
+    }
+
+    // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Parts ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
+
+    static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, Vector3 position = default)
+    {
+        var go = new GameObject(name) { tag = tag };
+        if (parent != null) { go.transform.SetParent(parent.transform); }
+        go.transform.localPosition = position;
+        return go;
+    }
+
+    static AudioClip[] Sounds(params string[] names) => names.Select(n => (AudioClip)Resources.Load("Sounds/" + n)).ToArray();
+
+    static Text Hud(string name, GameObject parent = null) => Make(name, "HUD", parent).AddComponent<Text>();
+
+    static GameObject Terrain(string name)
+    {
+        var terrain = Make(name, position: new Vector3(-5000, 200, -5000));
+        terrain.AddComponent<Terrain>().terrainData.size = new Vector3(10000, 600, 10000);
+        terrain.AddComponent<TerrainCollider>();
+        terrain.AddComponent<AudioSource>();
+        return terrain;
+    }
+
+    /// <summary>The player with the VR rig, the HUD, the weapons and the menu that every scene has.</summary>
+    static GameObject PlayerRig()
+    {
+        var player = Make("MainCharacter", "MainCharacter", position: new Vector3(0, 200, 0));
+        player.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Player");
+        player.AddComponent<Rigidbody>().drag = 5f;
+        player.AddComponent<CharacterController>();
+        player.AddComponent<AudioSource>();
+        player.AddComponent<ThirdPersonUserControl>();
+        player.AddComponent<ThirdPersonCharacter>();
+        var human = player.AddComponent<HumanConfigure>();
+        human.characters = Enumerable.Range(0, 4).Select(i => Make("Character" + i, parent: player)).ToArray();
+        foreach (var c in human.characters) { c.AddComponent<Animator>().avatar = new Avatar { name = c.name }; }
+        human.LeftShoulder = human.characters.Select(c => Make("LeftShoulder", parent: c, position: new Vector3(-0.3f, 1.5f, 0))).ToArray();
+        human.RightShoulder = human.characters.Select(c => Make("RightShoulder", parent: c, position: new Vector3(0.3f, 1.5f, 0))).ToArray();
+        human.characterSpeeds = new[] { 1f, 1.2f, 1.5f, 0.9f };
+        human.jumpPowers = new[] { 12f, 10f, 14f, 11f };
+        human.MeleeDamage = 50;
+        human.AttackSounds = Sounds("attack1", "attack2");
+        human.HitSounds = Sounds("hit1", "hit2");
+        human.DeadSounds = Sounds("dead1", "dead2");
+        var spine = Make("Spine", parent: human.characters[0], position: new Vector3(0, 1.2f, 0));
+
+        var rig = Make("CardboardMain", parent: player);
+        rig.AddComponent<Cardboard>();
+        var head = Make("Head", parent: rig);
+        head.AddComponent<CardboardHead>();
+        var mainCamera = Make("MainCamera", "MainCamera", head);
+        mainCamera.AddComponent<Camera>();
+        Make("CurrentTarget", parent: mainCamera, position: new Vector3(0, 0, 50));
+        var backCamera = Make("BackCamera", parent: player, position: new Vector3(0, 3, -6));
+        backCamera.AddComponent<Camera>();
+        var vr = rig.AddComponent<VRModeEnabled>();
+        vr.Spines = new[] { spine };
+        vr.BackCamera = backCamera;
+        vr.MainCamera = mainCamera;
+        var action = Make("CurrentAction", parent: rig);
+        action.AddComponent<TextMesh>();
+        action.AddComponent<SetAction>().obj = action;
+
+        foreach (var side in new[] { "Left", "Right" })
+        {
+            var weapon = Make("Weapon" + side);
+            foreach (var mesh in new[] { "archtronic", "mauler", "hellwailer", "fireSleet" })
+            {
+                Make(mesh + side, parent: weapon).AddComponent<Renderer>();
+            }
+        }
+
+        var controls = Make("ControlsToBind");
+        controls.AddComponent<CanvasGroup>().alpha = 0f;
+        foreach (var name in new[] { "drpWear", "drpLeftWeapon", "drpRightWeapon" }) { Make(name, parent: controls).AddComponent<Dropdown>(); }
+        foreach (var name in new[] { "CurrentLife", "EnemiesKilled", "FriendliesKilled", "PointsRemaining" }) { Hud(name); }
+        return player;
+    }
+
+    /// <summary>A zombie, human or army: its tag names it, and it fights the tags given.</summary>
+    static GameObject Character(string tag, Vector3 position, params string[] enemies)
+    {
+        var go = Make(tag, tag, position: position);
+        go.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("AI");
+        go.AddComponent<Rigidbody>().drag = 5f;
+        go.AddComponent<CharacterController>();
+        var ai = go.AddComponent<AIConfigure>();
+        ai.EnemiesTag = enemies;
+        ai.Life = 100;
+        ai.AttackDamage = 10;
+        ai.SoundHit = Sounds("hit1", "hit2");
+        ai.SoundDead = Sounds("dead1", "dead2");
+        ai.SoundWalk = Sounds("walk1", "walk2");
+        ai.SoundAttack = Sounds("attack1", "attack2");
+        foreach (var wear in new[] { "Hair", "UpperWear", "BelowWear", "Shoes" })
+        {
+            Make(wear, wear, go, new Vector3(0, 1, 0)).AddComponent<Renderer>();
+        }
+        return go;
+    }
+}
