@@ -24,11 +24,26 @@ public static class Program
         foreach (var button in args.Skip(2)) { CrossPlatformInputManager.SetButtonDown(button); }
 
         Engine.LoadScene(scene);
-        for (int second = 1; second <= seconds; second++)
+        int framesPerSecond = (int)System.Math.Round(1 / Engine.FixedStep);
+        for (int frame = 1; frame <= seconds * framesPerSecond; frame++)
         {
-            Engine.Run(1f);
-            var hud = GameObject.FindGameObjectsWithTag("HUD").Select(go => go.GetComponent<Text>().text);
-            Console.WriteLine($"[{second,3} s] " + string.Join(" | ", hud));
+            Engine.Step();
+            if (frame == 1) { ChooseWeapons(); }
+            if (frame % framesPerSecond == 0)
+            {
+                var hud = GameObject.FindGameObjectsWithTag("HUD").Select(go => go.GetComponent<Text>().text);
+                Console.WriteLine($"[{frame / framesPerSecond,3} s] " + string.Join(" | ", hud));
+            }
+        }
+    }
+
+    /// <summary>As a player would: with no gun yet, takes an armed character and the first gun for each hand from the menu.</summary>
+    static void ChooseWeapons()
+    {
+        foreach (var name in new[] { "drpWear", "drpLeftWeapon", "drpRightWeapon" })
+        {
+            var dropdown = GameObject.Find(name)?.GetComponent<Dropdown>();
+            if (dropdown != null && dropdown.value == 0) { dropdown.value = 1; }
         }
     }
 }

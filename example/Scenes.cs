@@ -11,12 +11,15 @@ using UnityStandardAssets.Characters.ThirdPerson;
 public static class Scenes
 {
     public const string City = "BELROLIO";
+    public const string Range = "MIKESWORLD";
 
     public static void Register()
     {
         Engine.RegisterAsset("Player", PlayerController());
         Engine.RegisterAsset("AI", AIController());
+        Engine.RegisterAsset("Bullet", Bullet());
         Engine.RegisterScene(City, BuildCity);
+        Engine.RegisterScene(Range, BuildRange);
     }
 
     // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Controllers ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
@@ -75,7 +78,28 @@ public static class Scenes
         Make("LifeStream", position: new Vector3(0, 200, -150)).AddComponent<LifeStream>();
     }
 
+    /// <summary>The only scene where the guns fire: characters stand in the line of fire.</summary>
+    static void BuildRange()
+    {
+        Terrain("CityTerrain");
+        PlayerRig();
+        Character("Zombies", new Vector3(0, 200, 45), "Human", "MainCharacter", "Armies");
+        Character("Armies", new Vector3(25, 200, 70), "Zombies");
+        Character("Human", new Vector3(-25, 200, 70), "Zombies");
+    }
+
     // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Parts ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
+
+    /// <summary>The bullet prefab that the guns fire.</summary>
+    static GameObject Bullet()
+    {
+        var bullet = Make("Bullet");
+        bullet.AddComponent<Renderer>();
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<TrailRenderer>();
+        bullet.AddComponent<BulletCollider>();
+        return bullet;
+    }
 
     static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, Vector3 position = default)
     {
@@ -102,6 +126,7 @@ public static class Scenes
     static GameObject PlayerRig()
     {
         var player = Make("MainCharacter", "MainCharacter", position: new Vector3(0, 200, 0));
+        player.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         player.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Player");
         player.AddComponent<Rigidbody>().drag = 5f;
         player.AddComponent<CharacterController>();
@@ -111,15 +136,15 @@ public static class Scenes
         var human = player.AddComponent<HumanConfigure>();
         human.characters = Enumerable.Range(0, 4).Select(i => Make("Character" + i, parent: player)).ToArray();
         foreach (var c in human.characters) { c.AddComponent<Animator>().avatar = new Avatar { name = c.name }; }
-        human.LeftShoulder = human.characters.Select(c => Make("LeftShoulder", parent: c, position: new Vector3(-0.3f, 1.5f, 0))).ToArray();
-        human.RightShoulder = human.characters.Select(c => Make("RightShoulder", parent: c, position: new Vector3(0.3f, 1.5f, 0))).ToArray();
+        human.LeftShoulder = human.characters.Select(c => Make("LeftShoulder", parent: c, position: new Vector3(-3, 15, 0))).ToArray();
+        human.RightShoulder = human.characters.Select(c => Make("RightShoulder", parent: c, position: new Vector3(3, 15, 0))).ToArray();
         human.characterSpeeds = new[] { 1f, 1.2f, 1.5f, 0.9f };
         human.jumpPowers = new[] { 12f, 10f, 14f, 11f };
         human.MeleeDamage = 50;
         human.AttackSounds = Sounds("attack1", "attack2");
         human.HitSounds = Sounds("hit1", "hit2");
         human.DeadSounds = Sounds("dead1", "dead2");
-        var spine = Make("Spine", parent: human.characters[0], position: new Vector3(0, 1.2f, 0));
+        var spine = Make("Spine", parent: human.characters[0], position: new Vector3(0, 12, 0));
 
         var rig = Make("CardboardMain", parent: player);
         rig.AddComponent<Cardboard>();
@@ -127,8 +152,8 @@ public static class Scenes
         head.AddComponent<CardboardHead>();
         var mainCamera = Make("MainCamera", "MainCamera", head);
         mainCamera.AddComponent<Camera>();
-        Make("CurrentTarget", parent: mainCamera, position: new Vector3(0, 0, 50));
-        var backCamera = Make("BackCamera", parent: player, position: new Vector3(0, 3, -6));
+        Make("CurrentTarget", parent: mainCamera, position: new Vector3(0, 0, 500));
+        var backCamera = Make("BackCamera", parent: player, position: new Vector3(0, 30, -60));
         backCamera.AddComponent<Camera>();
         var vr = rig.AddComponent<VRModeEnabled>();
         vr.Spines = new[] { spine };
@@ -143,7 +168,16 @@ public static class Scenes
             var weapon = Make("Weapon" + side);
             foreach (var mesh in new[] { "archtronic", "mauler", "hellwailer", "fireSleet" })
             {
-                Make(mesh + side, parent: weapon).AddComponent<Renderer>();
+                var gun = Make(mesh + side, parent: weapon);
+                gun.AddComponent<Renderer>();
+                var shoot = gun.AddComponent<BulletShoot>();
+                shoot.Bullet = (GameObject)Resources.Load("Bullet");
+                shoot.IsLeftHand = side == "Left";
+                shoot.Speed = 1500; shoot.RoundInterval = 0.5f; shoot.BulletInterval = 3f;
+                shoot.BulletDamage = 40; shoot.DistanceImpact = 5f;
+                shoot.Size = 0.2f; shoot.TrailTime = 0.3f; shoot.BulletColor = Color.red;
+                shoot.bulletSound = Sounds("bullet")[0];
+                if (mesh == "fireSleet") { shoot.StartExplosionForce = 20f; shoot.StartExplosionRadius = 100f; shoot.StartExplosionCoverage = 100f; }
             }
         }
 

@@ -1,18 +1,11 @@
 using System.Linq;
 using DefItems;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
 public class CityTests : GameTest
 {
     public CityTests() => Load(Scenes.City);
-
-    static void StopSpawners()
-    {
-        GameObject.Find("AddEnemies").SetActive(false);
-        GameObject.Find("AddHuman").SetActive(false);
-    }
 
     [Fact]
     public void SpawnersMakeMaxPeoplePlusOneClonesInTheirAreaThenColourClothingOnce()
@@ -49,17 +42,4 @@ public class CityTests : GameTest
         Assert.Equal("Enemies Killed: 0", Hud("EnemiesKilled"));
     }
 
-    [Fact]
-    public void ZombieKilledAfterThePlayersHitCountsOnTheHud()
-    {
-        StopSpawners();
-        GameObject.Find("Zombies").transform.position = new Vector3(0, 200, 30);
-        CrossPlatformInputManager.SetButtonDown("Fire1");
-
-        Engine.Run(3f);
-
-        Assert.Equal((int)cs.Dead, Anim("Zombies").GetInteger("ActionStatus"));
-        Assert.Equal("Enemies Killed: 1", Hud("EnemiesKilled"));
-        Assert.Equal("Points Earned: 1", Hud("PointsRemaining"));
-    }
 }

@@ -38,6 +38,13 @@ public abstract class GameTest : IDisposable
         Engine.LoadScene(scene);
     }
 
+    /// <summary>Turns the city's spawners off, so the fights are only between the objects a test places.</summary>
+    protected static void StopSpawners()
+    {
+        GameObject.Find("AddEnemies").SetActive(false);
+        GameObject.Find("AddHuman").SetActive(false);
+    }
+
     protected static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
 
     protected static string Hud(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
