@@ -12,14 +12,25 @@ public static class Scenes
 {
     public const string City = "BELROLIO";
     public const string Range = "MIKESWORLD";
+    public const string DanceClub = "MARSDISCO";
+    public const string RockClub = "CLUBDREDD";
+    /// <summary>The music library's address: this machine, where the example serves nothing.</summary>
+    public const string MusicLibrary = "http://127.0.0.1:8750/music/";
 
     public static void Register()
     {
         Engine.RegisterAsset("Player", PlayerController());
-        Engine.RegisterAsset("AI", AIController());
+        Engine.RegisterAsset("AI", AIController((int)DefItems.cs.Attacking));
+        Engine.RegisterAsset("Dancer", AIController((int)DefItems.cs.Dancing));
+        Engine.RegisterAsset("Fan", AIController((int)DefItems.cs.Cheering));
         Engine.RegisterAsset("Bullet", Bullet());
+        Engine.RegisterAsset("Menu", Menu());
+        Engine.RegisterAsset("MusicCollection", Make("MusicCollection", "MusicCollectionCloned"));
+        Engine.RegisterAsset("FileButton", FileButton());
         Engine.RegisterScene(City, BuildCity);
         Engine.RegisterScene(Range, BuildRange);
+        Engine.RegisterScene(DanceClub, () => BuildClub("DanceClub", "DanceFloor", "dancefloor", "Dance", "Dancer"));
+        Engine.RegisterScene(RockClub, () => BuildClub("RockClub", "Stage", "stage", "Rock", "Fan"));
     }
 
     // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Controllers ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
@@ -41,8 +52,8 @@ public static class Scenes
         },
     };
 
-    /// <summary>Zombies, humans and armies: one state that picks the next action each time it is entered.</summary>
-    static RuntimeAnimatorController AIController() => new RuntimeAnimatorController
+    /// <summary>Zombies, humans, armies and dancers: one state that picks the next variant of the action each time it is entered.</summary>
+    static RuntimeAnimatorController AIController(int action) => new RuntimeAnimatorController
     {
         states = new List<AnimatorState>
         {
@@ -50,7 +61,7 @@ public static class Scenes
         },
         parameters = new Dictionary<string, object>
         {
-            ["Action"] = 2, ["ActionStatus"] = 0, ["ActionLevel"] = 0f, ["CurrentLife"] = 0, ["CurrentHit"] = 0, ["HitByMain"] = false,
+            ["Action"] = action, ["ActionStatus"] = 0, ["ActionLevel"] = 0f, ["CurrentLife"] = 0, ["CurrentHit"] = 0, ["HitByMain"] = false,
             ["CollideMaxValue"] = 20f, ["MinAttackLife"] = 10,
             ["MaxFight"] = 3f, ["MaxAI"] = 3f, ["MaxRetreat"] = 2f, ["MaxHit"] = 2f, ["MaxCollapse"] = 2f, ["MaxDeath"] = 2f,
             ["MaxDance"] = 3f, ["MaxCheer"] = 3f, ["MaxSitting"] = 2f,
@@ -62,8 +73,18 @@ public static class Scenes
 
     static void BuildCity()
     {
-        Terrain("CityTerrain");
+        var sounds = Terrain("CityTerrain").AddComponent<BackgroundSounds>();
+        sounds.tagNearBy = new List<string> { "Lava", "Park", "Beach" };
+        sounds.audios = new[] { "lava", "park", "beach", "underwater" }.Select(n => (AudioClip)Resources.Load("Background/" + n)).ToList();
+        Make("Park", "Park", position: new Vector3(0, 200, 300));
+        Make("Lava", "Lava", position: new Vector3(3000, 200, 0));
+        Make("Beach", "Beach", position: new Vector3(0, 60, -3000));
         PlayerRig();
+        var viewpoints = Make("Viewpoints").AddComponent<CameraSwitch>();
+        viewpoints.objects = new[] { "StreetCamera", "SkyCamera" }.Select(n => Make(n, parent: viewpoints.gameObject)).ToArray();
+        viewpoints.objects[0].AddComponent<Camera>();
+        viewpoints.objects[1].AddComponent<Camera>();
+        viewpoints.text = Make("CameraName", parent: viewpoints.gameObject).AddComponent<Text>();
         var zombie = Character("Zombies", new Vector3(40, 200, 40), "Human", "MainCharacter", "Armies");
         Character("Human", new Vector3(-40, 200, 60), "Zombies");
         Character("Armies", new Vector3(60, 200, -60), "Zombies");
@@ -88,7 +109,72 @@ public static class Scenes
         Character("Human", new Vector3(-25, 200, 70), "Zombies");
     }
 
+    /// <summary>A club: its ambient sound, the music player with its menu, a speaker and the dancers.</summary>
+    static void BuildClub(string club, string floorTag, string floorSound, string musicCategory, string dancerController)
+    {
+        var sounds = Make(club).AddComponent<BackgroundSounds>();
+        sounds.gameObject.AddComponent<AudioSource>();
+        sounds.tagNearBy = new List<string> { floorTag };
+        sounds.audios = new List<AudioClip> { (AudioClip)Resources.Load("Background/" + floorSound) };
+        Make(floorTag, floorTag, position: new Vector3(0, 200, 20));
+        PlayerRig();
+
+        var mainMenu = Make("MusicMainMenu");
+        mainMenu.AddComponent<CanvasGroup>().alpha = 0f;
+        var menu = Make("MusicMenu", parent: mainMenu);
+        Make("MusicCollection", parent: menu, position: new Vector3(0, -40, 0));
+        var player = Make("MusicPlayer").AddComponent<PlayAudio>();
+        player.obj = player.gameObject;
+        player.initAudioClip = (AudioClip)Resources.Load("Music/intro");
+        player.url = MusicLibrary;
+        player.musicCategory = musicCategory;
+        player.buttonGO = (GameObject)Resources.Load("FileButton");
+        player.fileList = Make("FileList", parent: menu);
+        Make("drpOption", parent: menu).AddComponent<Dropdown>().onValueChanged.AddListener(player.ChangeOption);
+        Make("btnSave", parent: menu).AddComponent<Button>().onClick.AddListener(player.SaveMusicList);
+        Make("btnClose", parent: menu).AddComponent<Button>().onClick.AddListener(player.CloseMusicList);
+        Make("btnShareToFB", parent: menu).AddComponent<Button>().onClick.AddListener(player.ShareToFriends);
+        Make("MusicLoader").AddComponent<MenuSceneLoader>().menuUI = (GameObject)Resources.Load("MusicCollection");
+
+        var speaker = Make("Speaker", position: new Vector3(10, 200, 10));
+        speaker.AddComponent<AudioSource>();
+        var speeches = speaker.AddComponent<PlayDiscoSpeeches>();
+        speeches.obj = speaker;
+        speeches.radius = 30f;
+        speeches.lastTrack = 3f;
+        for (int i = 0; i < 3; i++)
+        {
+            Make("Dancer", "Human", position: new Vector3(-10 + 10 * i, 200, 30)).AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(dancerController);
+        }
+    }
+
     // ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~ Parts ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
+
+    /// <summary>The menu prefab that MenuSceneLoader makes: scene and address loader, pause menu, rotation lock, reset and profile labels.</summary>
+    static GameObject Menu()
+    {
+        var menu = Make("MenuCollection", "MenuCollectionCloned");
+        menu.AddComponent<SceneAndURLLoader>();
+        Make("PauseMenu", parent: menu).AddComponent<PauseMenu>();
+        var lockRotation = Make("btnLockRotation", parent: menu);
+        lockRotation.AddComponent<CanvasRenderer>();
+        lockRotation.AddComponent<Button>();
+        Make("Label", parent: lockRotation).AddComponent<Text>().text = "Lock Rotation";
+        Make("btnReset", parent: menu).AddComponent<LevelReset>();
+        var label = Make("ProfileName", "CurrentProfileLabels", menu);
+        label.AddComponent<CanvasRenderer>().SetAlpha(0f);
+        label.AddComponent<Text>().enabled = false;
+        return menu;
+    }
+
+    /// <summary>The button prefab of the music player's file list.</summary>
+    static GameObject FileButton()
+    {
+        var button = Make("FileButton", "FileButtons");
+        button.AddComponent<Button>();
+        Make("Text", parent: button).AddComponent<Text>();
+        return button;
+    }
 
     /// <summary>The bullet prefab that the guns fire.</summary>
     static GameObject Bullet()
@@ -127,6 +213,8 @@ public static class Scenes
     {
         var player = Make("MainCharacter", "MainCharacter", position: new Vector3(0, 200, 0));
         player.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        Make("MenuLoader").AddComponent<MenuSceneLoader>().menuUI = (GameObject)Resources.Load("Menu");
+        Make("MobileSingleStickControl", "TouchControls");
         player.AddComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Player");
         player.AddComponent<Rigidbody>().drag = 5f;
         player.AddComponent<CharacterController>();
@@ -150,6 +238,7 @@ public static class Scenes
         rig.AddComponent<Cardboard>();
         var head = Make("Head", parent: rig);
         head.AddComponent<CardboardHead>();
+        player.AddComponent<FollowHead>().ObjSyncDirection = head;
         var mainCamera = Make("MainCamera", "MainCamera", head);
         mainCamera.AddComponent<Camera>();
         Make("CurrentTarget", parent: mainCamera, position: new Vector3(0, 0, 500));

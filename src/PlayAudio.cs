@@ -202,12 +202,12 @@ public class PlayAudio : MonoBehaviour
             if (source.Where(b => b.name != initAudioClip.name).Count() <= 0) { this.LoadMusicList(); }
             if (source.Where(b => b.name != initAudioClip.name).Count() <= 0) {
                 //  Loads music from the Music Library
-                currentTrack = 1;
+                int currentTrack = 1;
                 string fileFullPath =
                     ExtMet.FormatPath(url) + currentTrack.ToString() + ".mp3";
                 while (ExtMet.WebFileExists(fileFullPath)) {
                     AudioClip aClip;
-                    aClip = new WWW(ExtMet.ToWWWFile(fileFullPath)).GetAudioClip(false, true);
+                    aClip = new WWW(fileFullPath).GetAudioClip(false, true);
                     aClip.name = fileFullPath;
                     source.Add(aClip);
                     currentTrack++;

@@ -52,7 +52,7 @@ public class ShowAds : MonoBehaviour {
     // Handler for all events sent from rewarded video ads.
     static void onInterstitialRewardedEvent(string eventName, string msg)
     {
-        if (eventName == AdmobEvent.onAdLoaded && Admob.Instance().isInterstitialReady() && Admob.Instance().isRewardedVideoReady())
+        if (eventName == AdmobEvent.onAdLoaded && Admob.Instance().isRewardedVideoReady())
         {
             Admob.Instance().showRewardedVideo();
         }

@@ -42,4 +42,21 @@ public class CityTests : GameTest
         Assert.Equal("Enemies Killed: 0", Hud("EnemiesKilled"));
     }
 
+    [Fact]
+    public void AreaSoundPlaysTheClipOfTheFirstNearTagAndStopsWhenNothingIsNear()
+    {
+        StopSpawners();
+        var player = GameObject.Find("MainCharacter");
+        var area = GameObject.Find("CityTerrain").GetComponent<AudioSource>();
+        Engine.Run(3.1f);
+        Assert.Equal(("Park", "park", true), (GS.currentNearBy, area.clip.name, area.isPlaying));
+
+        player.transform.position = new Vector3(0, 70, -2800);
+        Engine.Run(2f);
+        Assert.Equal(("Beach", "underwater", true), (GS.currentNearBy, area.clip.name, area.isPlaying));
+
+        player.transform.position = new Vector3(0, 200, 1500);
+        Engine.Run(2f);
+        Assert.Equal(("", false), (GS.currentNearBy, area.isPlaying));
+    }
 }

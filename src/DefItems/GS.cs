@@ -27,9 +27,9 @@ namespace DefItems
 
         public static string PrevAudioClip;
 
-        public static string shareFBPicture;
+        public static string shareFBPicture = "http://www.app-news.example/share.png";
 
-        public static string shareFBDescription;
+        public static string shareFBDescription = "Come and play with me";
         /// <summary>
         /// Rounds the random float to a whole number, so Range(1.2f, 3.7f) yields only 1, 2, 3 or
         /// 4.
