@@ -79,15 +79,32 @@ public static class Scenes
         Make("Park", "Park", position: new Vector3(0, 200, 300));
         Make("Lava", "Lava", position: new Vector3(3000, 200, 0));
         Make("Beach", "Beach", position: new Vector3(0, 60, -3000));
-        PlayerRig();
+        // The player faces west at the start, so InitializedCity's chain leaves the spawners' areas alone.
+        PlayerRig().transform.rotation = Quaternion.Euler(new Vector3(0, 270, 0));
         var viewpoints = Make("Viewpoints").AddComponent<CameraSwitch>();
         viewpoints.objects = new[] { "StreetCamera", "SkyCamera" }.Select(n => Make(n, parent: viewpoints.gameObject)).ToArray();
         viewpoints.objects[0].AddComponent<Camera>();
         viewpoints.objects[1].AddComponent<Camera>();
         viewpoints.text = Make("CameraName", parent: viewpoints.gameObject).AddComponent<Text>();
         var zombie = Character("Zombies", new Vector3(40, 200, 40), "Human", "MainCharacter", "Armies");
-        Character("Human", new Vector3(-40, 200, 60), "Zombies");
-        Character("Armies", new Vector3(60, 200, -60), "Zombies");
+        var human = Character("Human", new Vector3(-40, 200, 60), "Zombies");
+        var army = Character("Armies", new Vector3(60, 200, -60), "Zombies");
+        foreach (var character in new[] { zombie, human, army }) { character.AddComponent<AlwaysInFront>(); }
+
+        var animal = Make("Animal", "Animals", position: new Vector3(-60, 200, -30));
+        animal.AddComponent<Rigidbody>().drag = 5f;
+        Clips(animal.AddComponent<Animation>(), "idle", "walk", "run");
+        animal.AddComponent<AnimalRandomAnimator>();
+        animal.AddComponent<MoveRandom>();
+        var fish = Make("Fish", "Fishes", position: new Vector3(0, 40, -2900));
+        fish.AddComponent<Renderer>();
+        fish.AddComponent<Collider>();
+        fish.AddComponent<Rigidbody>().drag = 5f;
+        Clips(fish.AddComponent<Animation>(), "swim", "turn");
+        fish.AddComponent<Swim>().hasAnimator = true;
+        var coral = Make("Coral", "Corals", position: new Vector3(10, 30, -2900));
+        coral.AddComponent<Renderer>();
+        coral.AddComponent<Collider>();
 
         var enemies = Make("AddEnemies", position: new Vector3(0, 0, 25)).AddComponent<AddEnemies>();
         enemies.AC = "AI"; enemies.maxPeople = 3; enemies.timeInterval = 1f;
@@ -95,6 +112,15 @@ public static class Scenes
         var humans = Make("AddHuman", position: new Vector3(0, 0, 45)).AddComponent<AddHuman>();
         humans.AC = "AI"; humans.maxPeople = 3; humans.timeInterval = 1f;
         humans.minX = humans.maxX = humans.minZ = humans.maxZ = 10f;
+
+        var city = Make("InitializedCity").AddComponent<InitializedCity>();
+        city.minP = 30f; city.maxP = 60f; city.timeInterval = 3f;
+        city.Human = new[] { human }; city.HumanDupCount = 2; city.HumanTags = "Human"; city.HumansAction = "AI";
+        city.Zombies = new[] { zombie }; city.ZombiesDupCount = 2; city.ZombiesTags = "Zombies"; city.ZombiesAction = "AI";
+        city.Armies = new[] { army }; city.ArmiesDupCount = 1; city.ArmiesTags = "Armies"; city.ArmiesAction = "AI";
+        city.Animals = new[] { animal }; city.AnimalDupCount = 2; city.AnimalTags = "Animals";
+        city.Fishes = new[] { fish }; city.FishDupCount = 3; city.FishTags = "Fishes"; city.FishHeight = 40;
+        city.Corals = new[] { coral }; city.CoralsDupCount = 2; city.CoralTags = "Corals";
 
         Make("LifeStream", position: new Vector3(0, 200, -150)).AddComponent<LifeStream>();
     }
@@ -193,6 +219,11 @@ public static class Scenes
         if (parent != null) { go.transform.SetParent(parent.transform); }
         go.transform.localPosition = position;
         return go;
+    }
+
+    static void Clips(Animation animation, params string[] names)
+    {
+        foreach (var name in names) { animation.AddClip(new AnimationClip(), name); }
     }
 
     static AudioClip[] Sounds(params string[] names) => names.Select(n => (AudioClip)Resources.Load("Sounds/" + n)).ToArray();

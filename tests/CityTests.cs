@@ -10,6 +10,7 @@ public class CityTests : GameTest
     [Fact]
     public void SpawnersMakeMaxPeoplePlusOneClonesInTheirAreaThenColourClothingOnce()
     {
+        StopSpawners("InitializedCity");
         Engine.Run(3.1f);
 
         foreach (var (spawner, clone) in new[] { ("AddEnemies", "Zombies(Clone)"), ("AddHuman", "Human(Clone)") })
@@ -58,5 +59,111 @@ public class CityTests : GameTest
         player.transform.position = new Vector3(0, 200, 1500);
         Engine.Run(2f);
         Assert.Equal(("", false), (GS.currentNearBy, area.isPlaying));
+    }
+
+    static float Angle(Quaternion a, Quaternion b) => (float)(2 * System.Math.Acos(System.Math.Min(1, System.Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w))) * 180 / System.Math.PI);
+
+    [Fact]
+    public void CityChainsItsGroupsFromThePlayerRaisesTheSunkAndShowsSeaLifeOnlyAtTheBeach()
+    {
+        StopSpawners("AddEnemies", "AddHuman");
+        var player = GameObject.Find("MainCharacter");
+        var city = GameObject.Find("InitializedCity").GetComponent<InitializedCity>();
+        Engine.Step();
+
+        var tags = new[] { "Human", "Zombies", "Animals", "Fishes", "Corals", "Armies" };
+        var chain = tags.SelectMany(t => GameObject.FindGameObjectsWithTag(t).Where(g => g.name.EndsWith("(Clone)"))).ToList();
+        Assert.Equal(new[] { 2, 2, 2, 3, 2, 1 }, tags.Select(t => chain.Count(c => c.tag == t)));
+        var before = player;
+        foreach (var copy in chain)
+        {
+            Assert.InRange(Vector3.Distance(before.transform.position, copy.transform.position), city.minP, city.maxP);
+            before = copy;
+        }
+
+        var sunk = chain[2];
+        sunk.transform.position = new Vector3(500, -50, 500);
+        Engine.Run(3f);
+        Assert.Equal(200, sunk.transform.position.y, 1);
+        Assert.InRange(sunk.transform.position.x, player.transform.position.x - city.minP, player.transform.position.x + city.maxP);
+
+        var fish = chain.First(c => c.tag == "Fishes");
+        Engine.Run(3.1f);
+        Assert.Equal(("Park", false, false), (GS.currentNearBy, fish.GetComponent<Renderer>().enabled, fish.GetComponent<Collider>().enabled));
+
+        player.transform.position = new Vector3(0, 70, -2800);
+        fish.transform.position = new Vector3(0, 150, -2800);
+        Engine.Run(3f);
+        Assert.Equal(("Beach", true, true), (GS.currentNearBy, fish.GetComponent<Renderer>().enabled, fish.GetComponent<Collider>().enabled));
+        Assert.InRange(fish.transform.position.y, city.FishHeight - 20, city.FishHeight + 20);
+    }
+
+    [Fact]
+    public void StrayCharacterIsRevivedAndBroughtBeforeThePlayerWhileTheLavaIsFar()
+    {
+        StopSpawners();
+        var zombie = GameObject.Find("Zombies");
+        zombie.transform.position = new Vector3(0, 200, 1500);
+        Engine.Step();
+        Anim("Zombies").SetInteger("ActionStatus", (int)cs.Dead);
+        Anim("Zombies").SetInteger("CurrentLife", -1000);
+        var wear = zombie.GetComponentsInChildren<Renderer>();
+
+        Engine.Run(3.1f);
+
+        var player = GameObject.Find("MainCharacter").transform.position;
+        var flat = new Vector3(zombie.transform.position.x - player.x, 0, zombie.transform.position.z - player.z);
+        Assert.InRange(flat.magnitude, 800, 1000);
+        Assert.InRange(zombie.transform.position.y, 199, 200);
+        Assert.True(zombie.GetComponent<Rigidbody>().velocity.y < 0);
+        Assert.True(Anim("Zombies").GetInteger("CurrentLife") > 0);
+        Assert.DoesNotContain(new Color(1, 1, 1, 1), wear.Select(r => r.material.color));
+    }
+
+    [Fact]
+    public void StrayCharacterStaysWhileTheLavaIsNear()
+    {
+        StopSpawners();
+        GameObject.Find("Zombies").transform.position = new Vector3(0, 200, 1500);
+        GameObject.Find("Lava").transform.position = new Vector3(0, 200, 100);
+
+        Engine.Run(3.1f);
+
+        Assert.Equal(1500, GameObject.Find("Zombies").transform.position.z, 0);
+    }
+
+    [Fact]
+    public void AnimalsAndFishPlayTheirClipsTurnTowardAZombieAndPushAhead()
+    {
+        StopSpawners();
+        var zombie = GameObject.Find("Zombies");
+        Anim("Zombies").enabled = false;
+        zombie.transform.rotation = Quaternion.Euler(new Vector3(0, 120, 0));
+        var animal = GameObject.Find("Animal");
+        var fish = GameObject.Find("Fish");
+        var start = (animal: Angle(animal.transform.rotation, zombie.transform.rotation), fish: Angle(fish.transform.rotation, zombie.transform.rotation));
+
+        Engine.Run(1f);
+
+        var clips = animal.GetComponent<Animation>().Cast<AnimationState>().Select(a => a.clip).ToList();
+        var playing = animal.GetComponent<Animation>().playing;
+        Assert.Contains(playing, clips);
+        // Only the second and third clips turn the animal; MoveRandom turns it too.
+        Assert.True(Angle(animal.transform.rotation, zombie.transform.rotation) < start.animal);
+        Assert.True(Angle(fish.transform.rotation, zombie.transform.rotation) < start.fish);
+        Assert.NotNull(fish.GetComponent<Animation>().playing);
+        foreach (var mover in new[] { animal, fish })
+        {
+            Assert.True(Vector3.Dot(mover.GetComponent<Rigidbody>().velocity, mover.transform.forward) > 0);
+        }
+        Assert.True(animal.GetComponent<Rigidbody>().velocity.y < 0);
+
+        animal.GetComponent<Animation>().playing = null;
+        Engine.Run(10f);
+        Assert.NotNull(animal.GetComponent<Animation>().playing);
+
+        fish.GetComponent<Swim>().IsForwardReverse = true;
+        Engine.Run(2f);
+        Assert.True(Vector3.Dot(fish.GetComponent<Rigidbody>().velocity, fish.transform.forward) < 0);
     }
 }

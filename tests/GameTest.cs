@@ -38,11 +38,10 @@ public abstract class GameTest : IDisposable
         Engine.LoadScene(scene);
     }
 
-    /// <summary>Turns the city's spawners off, so the fights are only between the objects a test places.</summary>
-    protected static void StopSpawners()
+    /// <summary>Turns the city's spawners off, so only the objects a test places act.</summary>
+    protected static void StopSpawners(params string[] spawners)
     {
-        GameObject.Find("AddEnemies").SetActive(false);
-        GameObject.Find("AddHuman").SetActive(false);
+        foreach (var name in spawners.Length > 0 ? spawners : new[] { "AddEnemies", "AddHuman", "InitializedCity" }) { GameObject.Find(name).SetActive(false); }
     }
 
     protected static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
