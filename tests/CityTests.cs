@@ -154,7 +154,7 @@ public class CityTests : GameTest
         Assert.NotNull(fish.GetComponent<Animation>().playing);
         foreach (var mover in new[] { animal, fish })
         {
-            Assert.True(Vector3.Dot(mover.GetComponent<Rigidbody>().velocity, mover.transform.forward) > 0);
+            Assert.True(Dot(mover.GetComponent<Rigidbody>().velocity, mover.transform.forward) > 0);
         }
         Assert.True(animal.GetComponent<Rigidbody>().velocity.y < 0);
 
@@ -164,6 +164,6 @@ public class CityTests : GameTest
 
         fish.GetComponent<Swim>().IsForwardReverse = true;
         Engine.Run(2f);
-        Assert.True(Vector3.Dot(fish.GetComponent<Rigidbody>().velocity, fish.transform.forward) < 0);
+        Assert.True(Dot(fish.GetComponent<Rigidbody>().velocity, fish.transform.forward) < 0);
     }
 }

@@ -44,6 +44,8 @@ public abstract class GameTest : IDisposable
         foreach (var name in spawners.Length > 0 ? spawners : new[] { "AddEnemies", "AddHuman", "InitializedCity" }) { GameObject.Find(name).SetActive(false); }
     }
 
+    protected static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+
     protected static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
 
     protected static string Hud(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;

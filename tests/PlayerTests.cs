@@ -80,7 +80,7 @@ public class PlayerTests : GameTest
         Engine.Run(0.2f);
         var first = Assert.Single(Bullets);
         var toTarget = GameObject.Find("CurrentTarget").transform.position - first.transform.position;
-        Assert.True(Vector3.Dot(first.GetComponent<Rigidbody>().velocity.normalized, toTarget.normalized) > 0.99f);
+        Assert.True(Dot(first.GetComponent<Rigidbody>().velocity.normalized, toTarget.normalized) > 0.99f);
         Engine.Run(0.4f);
         Assert.Equal(2, Bullets.Length);
         Engine.Run(1.2f);
@@ -145,7 +145,7 @@ public class PlayerTests : GameTest
         Assert.Equal((int)cs.Hit, Anim("Human").GetInteger("ActionStatus"));
         Assert.NotEqual((int)cs.Collapse, Anim("Armies").GetInteger("ActionStatus"));
         var zombie = GameObject.Find("Zombies");
-        Assert.True(Vector3.Dot(zombie.GetComponent<Rigidbody>().velocity, zombie.transform.position - GameObject.Find("fireSleetLeft").transform.position) > 0);
+        Assert.True(Dot(zombie.GetComponent<Rigidbody>().velocity, zombie.transform.position - GameObject.Find("fireSleetLeft").transform.position) > 0);
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class SceneryTests : GameTest
 
         Engine.Run(1f);
 
-        Assert.Equal(90, go.transform.eulerAngles.y, 1);
+        Assert.Equal(90, go.transform.localEulerAngles.y, 1);
     }
 
     [Fact]

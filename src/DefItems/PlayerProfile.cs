@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace DefItems
 {
     /// <summary>
@@ -30,6 +32,6 @@ namespace DefItems
     /// </summary>
     public class MusicList
     {
-        public System.Collections.Generic.List<string> source = new System.Collections.Generic.List<string>();
+        public List<string> source = new List<string>();
     }
 }
