@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static partial class Engine
     {
-        static partial void ResetDevices() => admob.Admob.instance = null;
+        static partial void ResetAds() => admob.Admob.instance = null;
     }
 }
 
