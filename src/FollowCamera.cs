@@ -11,8 +11,8 @@ public class FollowCamera : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Offset from the target is captured once here and Update restores it every frame, so the
-		// target must be assigned before Start runs.
+		// Offset from the target is captured here and after each orbit step, and Update restores it
+		// every frame, so the target must be assigned before Start runs.
 		this.positionOffset = transform.position - target.transform.position;	
 	}
 	
@@ -23,6 +23,7 @@ public class FollowCamera : MonoBehaviour {
 			this.transform.LookAt (target.transform);
 			if (orbitry) {
 				transform.RotateAround (target.transform.position, Vector3.up, Time.deltaTime * 15.0f);
+				positionOffset = transform.position - target.transform.position;
 			}
 			transform.position = target.transform.position + positionOffset;
 		}

@@ -13,8 +13,7 @@ public class MarqueeParent : MonoBehaviour {
 	
 		// Update is called once per frame
 		void LateUpdate () {
-			// Translate adds these values as an offset in local space each frame. Past maxPoint,
-			// the z step becomes minPoint.
-			transform.Translate(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z > maxPoint ? minPoint : transform.localPosition.z + increments);
+			// Keeps x and y and steps z by increments; past maxPoint, z goes back to minPoint.
+			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z > maxPoint ? minPoint : transform.localPosition.z + increments);
 		}
 }

@@ -151,7 +151,7 @@ public class PlayAudio : MonoBehaviour
         }
         // Files already in the playlist are not offered. Only the extensions in extLst are listed,
         // compared without regard to case.
-        new DirectoryInfo(fDir).GetFiles("*.*", SearchOption.TopDirectoryOnly).ToList().Where(a => source.Any(b => b.name == a.FullName) == false).ToList().ForEach(delegate(FileInfo a)
+        new DirectoryInfo(fDir).GetFiles("*.*", SearchOption.TopDirectoryOnly).ToList().Where(a => source.Any(b => b.name == curDirCaption + a.Name) == false).ToList().ForEach(delegate(FileInfo a)
         {
             if (extLst.ToLower().Split(',').ToList().Contains(a.Extension.ToLower()))
             {
@@ -278,7 +278,7 @@ public class PlayAudio : MonoBehaviour
             audSrc.Play(); curTime = Time.time + audSrc.clip.length;
             // The track index wraps after the last clip. With 3 clips, index 2 queues index 0 on
             // the other source.
-            currentTrack = currentTrack == source.Count - 1 ? 0 : currentTrack + 1;
+            currentTrack = currentTrack >= source.Count - 1 ? 0 : currentTrack + 1;
             NextPlayer.clip = source[currentTrack];
         }
     }

@@ -10,7 +10,7 @@ public class RemainConstantPosition : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        obj.GetComponent<RectTransform>().rect.Set(pst.x, pst.y,
-            pst.width, pst.height);
+        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(pst.x, pst.y);
+        obj.GetComponent<RectTransform>().sizeDelta = new Vector2(pst.width, pst.height);
     }
 }

@@ -8,23 +8,29 @@ public class CityTests : GameTest
     public CityTests() => Load(Scenes.City);
 
     [Fact]
-    public void SpawnersMakeMaxPeoplePlusOneClonesInTheirAreaThenColourClothingOnce()
+    public void SpawnersMakeMaxPeoplePlusOneClonesThatStayInTheirAreaThenColourClothingOnce()
     {
         StopSpawners("InitializedCity");
         Engine.Run(3.1f);
 
-        foreach (var (spawner, clone) in new[] { ("AddEnemies", "Zombies(Clone)"), ("AddHuman", "Human(Clone)") })
+        void ClonesStandInTheirArea()
         {
-            var area = GameObject.Find(spawner).transform.position;
-            var clones = GameObject.FindGameObjectsWithTag(clone.Replace("(Clone)", "")).Where(c => c.name == clone).ToList();
-            Assert.Equal(4, clones.Count);
-            Assert.All(clones, c => Assert.True(Mathf.RoundToInt(c.transform.position.y) == 200 && System.Math.Abs(c.transform.position.x - area.x) <= 11 && System.Math.Abs(c.transform.position.z - area.z) <= 11));
+            foreach (var (spawner, clone) in new[] { ("AddEnemies", "Zombies(Clone)"), ("AddHuman", "Human(Clone)") })
+            {
+                var area = GameObject.Find(spawner).transform.position;
+                var clones = GameObject.FindGameObjectsWithTag(clone.Replace("(Clone)", "")).Where(c => c.name == clone).ToList();
+                Assert.Equal(4, clones.Count);
+                Assert.All(clones, c => Assert.True(Mathf.RoundToInt(c.transform.position.y) == 200 && System.Math.Abs(c.transform.position.x - area.x) <= 11 && System.Math.Abs(c.transform.position.z - area.z) <= 11));
+            }
         }
+        ClonesStandInTheirArea();
         var wear = GameObject.FindGameObjectsWithTag("UpperWear").Select(w => w.GetComponent<Renderer>()).ToList();
         var colours = wear.Select(r => r.material.color).ToList();
         Assert.DoesNotContain(new Color(1, 1, 1, 1), colours);
         Engine.Run(2f);
         Assert.Equal(colours, wear.Select(r => r.material.color));
+        Engine.Run(4f);
+        ClonesStandInTheirArea();
     }
 
     [Fact]

@@ -27,6 +27,7 @@ public class ClubTests : GameTest
     static string[] Listed => FileButtons.Select(b => b.GetComponentInChildren<Text>().text).OrderBy(t => t).ToArray();
     static void Option(int value) { Engine.AsDevice(() => GameObject.Find("drpOption").GetComponent<Dropdown>().value = value); Engine.Step(); }
     static AudioSource[] MusicSources => GameObject.Find("MusicPlayer").GetComponents<AudioSource>();
+    static bool Playing(string clip) => MusicSources.Any(s => s.isPlaying && s.clip.name == clip);
 
     [Fact]
     public void MusicPlayerPlaysTheIntroThenNumberedTracksFromItsUrlOnTwoSourcesInTurn()
@@ -69,7 +70,7 @@ public class ClubTests : GameTest
     }
 
     [Fact]
-    public void BrowsingListsTheDataFolderAndAClickedFileJoinsThePlaylist()
+    public void BrowsingListsTheDataFolderAndAClickedFileJoinsThePlaylistOnce()
     {
         Directory.CreateDirectory(Path.Combine(DataPath, "Albums"));
         File.WriteAllBytes(Path.Combine(DataPath, "Albums", "c.mp3"), Mp3());
@@ -85,16 +86,20 @@ public class ClubTests : GameTest
         Assert.Contains("a.mp3", Listed);
         Assert.DoesNotContain("notes.txt", Listed);
 
+        Engine.Click(FileButton("a.mp3"));
+        Option(0);
+        Option(1);
+        Assert.DoesNotContain("a.mp3", Listed);
         Engine.Click(FileButton(folder + "Albums/"));
         Engine.Step();
         Engine.Click(FileButton("c.mp3"));
         Option(0);
 
-        Assert.Equal(new[] { folder + "Albums/c.mp3" }, Listed);
+        Assert.Equal(new[] { folder + "a.mp3", folder + "Albums/c.mp3" }, Listed);
     }
 
     [Fact]
-    public void SavedPlaylistLoadsBackWithoutFilesThatAreGoneAndARemoveButtonDropsATrack()
+    public void SavedPlaylistLoadsBackWithoutFilesThatAreGoneKeepsPlayingAndARemoveButtonDropsATrack()
     {
         foreach (var name in new[] { "a.mp3", "b.mp3", "c.mp3" }) { File.WriteAllBytes(Path.Combine(DataPath, name), Mp3()); }
         Engine.Step();
@@ -112,8 +117,12 @@ public class ClubTests : GameTest
         Assert.False(GS.MenuShown);
         Assert.Equal(new Vector3(3, 201, 5), player.transform.position);
 
+        for (int i = 0; i < 300 && !Playing(folder + "b.mp3"); i++) { Engine.Step(); }
         File.Delete(Path.Combine(DataPath, "b.mp3"));
         Engine.Click(GameObject.Find("btnClose"));
+        for (int i = 0; i < 100 && !Playing(folder + "a.mp3"); i++) { Engine.Step(); }
+        Assert.True(Playing(folder + "a.mp3"));
+        Assert.Empty(Engine.Log);
         Option(0);
         Assert.Equal(new[] { folder + "a.mp3", folder + "c.mp3" }, Listed);
         Engine.Click(FileButton(folder + "a.mp3"));

@@ -44,6 +44,16 @@ public abstract class GameTest : IDisposable
         foreach (var name in spawners.Length > 0 ? spawners : new[] { "AddEnemies", "AddHuman", "InitializedCity" }) { GameObject.Find(name).SetActive(false); }
     }
 
+    /// <summary>Puts the zombie before the player at z, with life for more than one hit, and holds Fire1.</summary>
+    protected static void MeleeZombieAt(float z)
+    {
+        StopSpawners();
+        GameObject.Find("Zombies").transform.position = new Vector3(0, 200, z);
+        Engine.Step();
+        Anim("Zombies").SetInteger("CurrentLife", 1000);
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonDown("Fire1");
+    }
+
     protected static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
     protected static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();

@@ -18,11 +18,7 @@ public class PlayerTests : GameTest
     public void MeleeWithFire1HitsTheZombieWithin40AndPlaysAnAttackSound()
     {
         Load(Scenes.City);
-        StopSpawners();
-        GameObject.Find("Zombies").transform.position = new Vector3(0, 200, 30);
-        Engine.Step();
-        Anim("Zombies").SetInteger("CurrentLife", 1000);
-        CrossPlatformInputManager.SetButtonDown("Fire1");
+        MeleeZombieAt(30);
 
         Engine.Run(0.04f);
 

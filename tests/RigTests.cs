@@ -98,9 +98,11 @@ public class RigTests : GameTest
     }
 
     [Fact]
-    public void LevelResetReloadsTheSceneOnAClick()
+    public void LevelResetReloadsTheSceneOnAClickAndMeleeHitsTheNewZombies()
     {
         Load(Scenes.City);
+        StopSpawners();
+        GameObject.Find("Zombies").transform.position = new Vector3(0, 200, 30);
         Engine.Run(0.1f);
         var player = GameObject.Find("MainCharacter");
 
@@ -108,6 +110,9 @@ public class RigTests : GameTest
 
         Assert.True(player == null);
         Assert.NotNull(GameObject.Find("MainCharacter"));
+        MeleeZombieAt(39);
+        Engine.Run(0.04f);
+        Assert.True(Anim("Zombies").GetInteger("CurrentLife") < 1000);
     }
 
     [Fact]

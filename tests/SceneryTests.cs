@@ -38,23 +38,24 @@ public class SceneryTests : GameTest
     }
 
     [Fact]
-    public void MarqueeAndConstantPositionRunAsWritten()
+    public void MarqueeScrollsBetweenItsPointsAndThePanelKeepsItsPlace()
     {
         var marquee = new GameObject("Marquee");
-        marquee.transform.position = new Vector3(0, 0, 5);
+        marquee.transform.position = new Vector3(1, 3, 5);
         marquee.AddComponent<Rigidbody>();
         var parent = marquee.AddComponent<MarqueeParent>();
-        parent.minPoint = 0; parent.maxPoint = 10; parent.increments = 1;
+        parent.minPoint = 0; parent.maxPoint = 8; parent.increments = 2;
         var panel = new GameObject("Panel");
         var rect = panel.AddComponent<RectTransform>();
         var keep = panel.AddComponent<RemainConstantPosition>();
         keep.obj = panel; keep.pst = new Rect { x = 1, y = 2, width = 3, height = 4 };
 
         var z = new List<float>();
-        for (int i = 0; i < 5; i++) { Engine.Step(); z.Add(marquee.transform.position.z); }
+        for (int i = 0; i < 8; i++) { Engine.Step(); z.Add(marquee.transform.position.z); }
 
-        Assert.Equal(new[] { 1f, 3f, 7f, 15f, 15f }, z);
-        Assert.Equal(0, rect.rect.width);
+        Assert.Equal(new[] { 2f, 4f, 6f, 8f, 10f, 0f, 2f, 4f }, z);
+        Assert.Equal(new Vector3(1, 3, 4), marquee.transform.position);
+        Assert.Equal((1f, 2f, 3f, 4f), (rect.anchoredPosition.x, rect.anchoredPosition.y, rect.sizeDelta.x, rect.sizeDelta.y));
         Assert.Empty(Engine.Log);
     }
 
@@ -128,7 +129,7 @@ public class SceneryTests : GameTest
     }
 
     [Fact]
-    public void FollowCameraKeepsItsOffsetAndLooksAtTheTargetOrbitingWithOrbitry()
+    public void FollowCameraKeepsItsOffsetAndLooksAtTheTargetCirclingItWithOrbitry()
     {
         var target = new GameObject("Target");
         var go = new GameObject("Follower");
@@ -143,9 +144,11 @@ public class SceneryTests : GameTest
         Assert.True(Vector3.Cross(go.transform.forward, (target.transform.position - go.transform.position).normalized).magnitude < 1e-4f);
 
         follow.orbitry = true;
-        Engine.Step();
-        Assert.Equal(new Vector3(20, 5, 20), go.transform.position);
-        Assert.True(Vector3.Cross(go.transform.forward, (target.transform.position - go.transform.position).normalized).magnitude > 3e-3f);
+        Engine.Run(1f);
+        var offset = go.transform.position - target.transform.position;
+        Assert.Equal(-165, System.Math.Atan2(offset.x, offset.z) * 180 / System.Math.PI, 0);
+        Assert.Equal(5, offset.y, 3);
+        Assert.Equal(10, new Vector3(offset.x, 0, offset.z).magnitude, 3);
     }
 
     class Receiver : MonoBehaviour

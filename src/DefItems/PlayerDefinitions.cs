@@ -284,9 +284,9 @@ namespace DefItems{
 		/// <param name="Distance">Distance.</param>
 		public static GameObject GetPlayerNearestEnemy(float Distance){
 			try {
-			// Dead entries are pruned before the search. Any exception yields null instead of
-			// propagating.
-			lstEnemies.RemoveAll((a)=>a.GetComponent<Animator>().GetInteger("CurrentLife")<=0);
+			// Destroyed and dead entries are pruned before the search. Any exception yields null
+			// instead of propagating.
+			lstEnemies.RemoveAll((a)=>a == null || a.GetComponent<Animator>().GetInteger("CurrentLife")<=0);
 			var objEnev = lstEnemies.Where (a => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position) < Distance && a.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0).ToList ();
 				return objEnev.OrderBy ((a) => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position)).FirstOrDefault ();
 			} catch (Exception) {
