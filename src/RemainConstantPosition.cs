@@ -10,7 +10,8 @@ public class RemainConstantPosition : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(pst.x, pst.y);
-        obj.GetComponent<RectTransform>().sizeDelta = new Vector2(pst.width, pst.height);
+        RectTransform rectTransform = obj.GetComponent<RectTransform>();
+        rectTransform.anchoredPosition = new Vector2(pst.x, pst.y);
+        rectTransform.sizeDelta = new Vector2(pst.width, pst.height);
     }
 }
