@@ -72,7 +72,7 @@ public class AddEnemies : MonoBehaviour {
 		// Only templates with a Rigidbody get a random turn; all others spawn with identity
 		// rotation.
 		if(obj.GetComponent<Rigidbody>())
-			return Quaternion.Slerp(obj.transform.rotation, new Quaternion(obj.transform.rotation.x,Random.Range(0,360),obj.transform.rotation.z,obj.transform.rotation.w), Time.deltaTime * Random.seed);
+			return Quaternion.Euler(new Vector3(obj.transform.rotation.eulerAngles.x,Random.Range(0,360),obj.transform.rotation.eulerAngles.z));
 		
 		return Quaternion.identity;
 	}

@@ -69,7 +69,7 @@ public class AddHuman : MonoBehaviour {
 	{ 
 		// Rigidbody templates get a random turn; the others spawn facing identity rotation.
 		if(obj.GetComponent<Rigidbody>())
-			return Quaternion.Slerp(obj.transform.rotation, new Quaternion(obj.transform.rotation.x,Random.Range(0,360),obj.transform.rotation.z,obj.transform.rotation.w), Time.deltaTime * Random.seed);
+			return Quaternion.Euler(new Vector3(obj.transform.rotation.eulerAngles.x,Random.Range(0,360),obj.transform.rotation.eulerAngles.z));
 		
 		return Quaternion.identity;
 	}

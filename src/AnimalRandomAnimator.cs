@@ -43,9 +43,10 @@ public class AnimalRandomAnimator : MonoBehaviour {
 			gameObject.GetComponent<Animation> ().Play (PlayMode.StopAll);
 			myTimer = Time.time + UnityEngine.Random.Range(5f,10f);
 
-			// The int upper bound is exclusive, so with Length - 1 the last zombie is never
-			// picked.
-			targetTransform = fndtarg [UnityEngine.Random.Range (0, fndtarg.Length - 1)].transform;
+			// The int upper bound is exclusive, so any zombie can be picked. With no zombies the
+			// previous target is kept.
+			if (fndtarg.Length > 0)
+				targetTransform = fndtarg [UnityEngine.Random.Range (0, fndtarg.Length)].transform;
 
 			myTimer = Time.time + UnityEngine.Random.Range (5f, 10f);
 			fndtarg = null;
@@ -54,7 +55,7 @@ public class AnimalRandomAnimator : MonoBehaviour {
 		}
 
 		// Clip indices 1 and 2 turn this animal towards the chosen zombie's rotation.
-		if(curIdx == 1 || curIdx == 2)
+		if((curIdx == 1 || curIdx == 2) && targetTransform != null)
 		{
 			transform.rotation = Quaternion.Slerp(transform.rotation, targetTransform.rotation, Time.deltaTime * 1f);
 		}

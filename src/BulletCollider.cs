@@ -51,9 +51,10 @@ public class BulletCollider : MonoBehaviour {
 			isShooted = true;
 		}
 
-		// A character hit by the ray can also be in range here and take the damage a second time
-		// in the same frame.
+		// A character hit by the ray is left out here, so it takes the damage once.
 		List<GameObject> gonearby = GetNearBy;
+		if (isShooted)
+			gonearby.Remove(hit.collider.gameObject);
 		if (gonearby != null && gonearby.Count() > 0)
 		{
 			gonearby.ForEach(obj => 

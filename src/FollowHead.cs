@@ -22,6 +22,6 @@ public class FollowHead : MonoBehaviour {
 		float diretionSync = ObjSyncDirection.transform.rotation.y;
 		transform.rotation = new Quaternion (transform.rotation.x, diretionSync, transform.rotation.z, transform.rotation.w);
 		ObjSyncDirection.transform.rotation = new Quaternion (ObjSyncDirection.transform.rotation.x, 0, ObjSyncDirection.transform.rotation.z, ObjSyncDirection.transform.rotation.w);
-		ObjSyncDirection.transform.parent.rotation = new Quaternion (0, 0, 0, 0);
+		ObjSyncDirection.transform.parent.rotation = Quaternion.identity;
 	}
 }

@@ -149,7 +149,7 @@ public class InitializedCity : MonoBehaviour
 			Quaternion RotateNow (GameObject obj)
 			{
 						if (obj.GetComponent<Rigidbody> ()) {
-									return Quaternion.Slerp (obj.transform.rotation, new Quaternion (obj.transform.rotation.x, UnityEngine.Random.Range (0, 360), obj.transform.rotation.z, obj.transform.rotation.w), Time.deltaTime * UnityEngine.Random.seed);
+									return Quaternion.Euler (new Vector3 (obj.transform.rotation.eulerAngles.x, UnityEngine.Random.Range (0, 360), obj.transform.rotation.eulerAngles.z));
 						}
 						return Quaternion.identity;
 			}
@@ -178,7 +178,7 @@ public class InitializedCity : MonoBehaviour
 									instant.tag = objTag;
 
 									//try to detect position failed the ant walk instantly
-									if (DefItems.ExtMet.IsIn (this.gameObject.tag, new[] { ZombiesTags, HumanTags, ArmiesTags })) {
+									if (DefItems.ExtMet.IsIn (instant.tag, new[] { ZombiesTags, HumanTags, ArmiesTags })) {
 												Ray ray = new Ray (instant.transform.position, -Vector3.up);
 												// Only hits on an object named "CityTerrain" within
 												// 1000 units below count. With no hit, the copy

@@ -51,12 +51,13 @@ public class PlayAudio : MonoBehaviour
             {
                 MusicList mList = new MusicList();
                 mList.source.AddRange(File.ReadAllLines(fileName));
-                if (mList.source.Count > 0)
+                if (mList.source.Any(a => File.Exists(a)))
                 {
                     source.Clear();
                     // The initial clip is skipped because InitializeMusicList puts it back at
                     // index 0. Saved paths that no longer exist are dropped without notice. An
-                    // empty file leaves the current list as it is.
+                    // empty file, or one whose paths are all gone, leaves the current list as
+                    // it is.
                     mList.source.Where(b => b != initAudioClip.name).ToList().ForEach(delegate (string a)
                     {
                         if (File.Exists(a))
@@ -272,7 +273,7 @@ public class PlayAudio : MonoBehaviour
 
     private void PlaySong(AudioSource audSrc) { 
         // While the clip is still loading, nothing plays and curTime stays in the past, so Update
-        // tries again on the next frame.
+        // tries again on the next frame, on the same source.
         if (audSrc.clip.loadState == AudioDataLoadState.Loaded || audSrc.clip.loadState == AudioDataLoadState.Unloaded)
         {
             audSrc.Play(); curTime = Time.time + audSrc.clip.length;
@@ -281,6 +282,7 @@ public class PlayAudio : MonoBehaviour
             currentTrack = currentTrack >= source.Count - 1 ? 0 : currentTrack + 1;
             NextPlayer.clip = source[currentTrack];
         }
+        else if (audSrc.clip.loadState == AudioDataLoadState.Loading) { curAudioSrc = (curAudioSrc == 0 ? 1 : 0); }
     }
 
     private AudioSource Player {

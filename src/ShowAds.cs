@@ -35,6 +35,7 @@ public class ShowAds : MonoBehaviour {
     public void LoadInterstitial()
     {
         Admob.Instance().loadInterstitial();
+        Admob.Instance().interstitialEventHandler -= onInterstitialEvent;
         Admob.Instance().interstitialEventHandler += onInterstitialEvent;
     }
 
@@ -61,6 +62,7 @@ public class ShowAds : MonoBehaviour {
     public void LoadRewardedVideo()
     {
         Admob.Instance().loadRewardedVideo(rewardedAds);
+        Admob.Instance().rewardedVideoEventHandler -= onInterstitialRewardedEvent;
         Admob.Instance().rewardedVideoEventHandler += onInterstitialRewardedEvent;
     }
 }

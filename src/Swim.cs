@@ -47,8 +47,8 @@ public class Swim : MonoBehaviour
                 }
                 if (hasAnimator)
                 {
-                    gameObject.GetComponent<Animation>().clip = GetClipByIndex(Random.Range(0, anim.GetClipCount()));
-                    gameObject.GetComponent<Animation>().Play(PlayMode.StopAll);
+                    anim.clip = GetClipByIndex(Random.Range(0, anim.GetClipCount()));
+                    anim.Play(PlayMode.StopAll);
                 }
                 myTimer = Time.time + Random.Range(5f, 10f);
                 gameObjectList = null;

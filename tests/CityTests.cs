@@ -65,6 +65,21 @@ public class CityTests : GameTest
         player.transform.position = new Vector3(0, 200, 1500);
         Engine.Run(2f);
         Assert.Equal(("", false), (GS.currentNearBy, area.isPlaying));
+
+        // In any other scene the sound plays on the object that carries BackgroundSounds.
+        AudioSource harbour = null;
+        Engine.RegisterScene("HARBOUR", () =>
+        {
+            new GameObject("MainCharacter");
+            new GameObject("Park") { tag = "Park" };
+            var sounds = new GameObject("Harbour").AddComponent<BackgroundSounds>();
+            harbour = sounds.gameObject.AddComponent<AudioSource>();
+            sounds.tagNearBy = new System.Collections.Generic.List<string> { "Park" };
+            sounds.audios = new System.Collections.Generic.List<AudioClip> { area.clip };
+        });
+        Engine.LoadScene("HARBOUR");
+        Engine.Run(3.1f);
+        Assert.True(harbour.isPlaying);
     }
 
     static float Angle(Quaternion a, Quaternion b) => (float)(2 * System.Math.Acos(System.Math.Min(1, System.Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w))) * 180 / System.Math.PI);
@@ -102,6 +117,13 @@ public class CityTests : GameTest
         Engine.Run(3f);
         Assert.Equal(("Beach", true, true), (GS.currentNearBy, fish.GetComponent<Renderer>().enabled, fish.GetComponent<Collider>().enabled));
         Assert.InRange(fish.transform.position.y, city.FishHeight - 20, city.FishHeight + 20);
+
+        // Copies of characters are put on the terrain, below a player standing higher.
+        Load(Scenes.City);
+        StopSpawners("AddEnemies", "AddHuman");
+        GameObject.Find("MainCharacter").transform.position = new Vector3(0, 230, 0);
+        Engine.Step();
+        Assert.All(new[] { "Human", "Zombies", "Armies" }.SelectMany(GameObject.FindGameObjectsWithTag).Where(g => g.name.EndsWith("(Clone)")), c => Assert.Equal(200, c.transform.position.y, 1));
     }
 
     [Fact]
@@ -171,5 +193,17 @@ public class CityTests : GameTest
         fish.GetComponent<Swim>().IsForwardReverse = true;
         Engine.Run(2f);
         Assert.True(Dot(fish.GetComponent<Rigidbody>().velocity, fish.transform.forward) < 0);
+
+        // With no zombie left they keep on, and a fish plays the clips of a model it holds.
+        Object.Destroy(zombie);
+        var school = new GameObject("School");
+        school.AddComponent<Rigidbody>();
+        school.AddComponent<Swim>().hasAnimator = true;
+        var model = new GameObject("Model");
+        model.transform.SetParent(school.transform);
+        model.AddComponent<Animation>().AddClip(new AnimationClip(), "swim");
+        Engine.Run(10f);
+        Assert.NotNull(model.GetComponent<Animation>().playing);
+        Assert.Empty(Engine.Log);
     }
 }

@@ -129,6 +129,14 @@ public class ClubTests : GameTest
         Option(1);
         Option(0);
         Assert.Equal(new[] { folder + "c.mp3" }, Listed);
+
+        // With every saved file gone, Close keeps the list and the music goes on.
+        foreach (var name in new[] { "a.mp3", "c.mp3" }) { File.Delete(Path.Combine(DataPath, name)); }
+        Engine.Click(GameObject.Find("btnClose"));
+        Engine.Run(3f);
+        for (int i = 0; i < 100 && !Playing(folder + "c.mp3"); i++) { Engine.Step(); }
+        Assert.True(Playing(folder + "c.mp3"));
+        Assert.Empty(Engine.Log);
     }
 
     [Fact]

@@ -27,7 +27,12 @@ public class PlayerTests : GameTest
         Assert.Equal(900, Anim("Zombies").GetInteger("CurrentLife"));
         Assert.Equal(50, Anim("Zombies").GetInteger("CurrentHit"));
         Assert.Equal((int)cs.Attacking, Anim("Zombies").GetInteger("ActionStatus"));
-        Assert.Contains(GameObject.Find("MainCharacter").GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name.StartsWith("attack"));
+        var attack = Assert.Single(GameObject.Find("MainCharacter").GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name.StartsWith("attack"));
+
+        // With every source of the player busy, any of them may be taken for the next sound.
+        var sources = GameObject.Find("MainCharacter").GetComponents<AudioSource>();
+        foreach (var source in sources) { source.clip = attack.clip; source.Play(); }
+        Assert.Contains(sources.Last(), Enumerable.Range(0, 30).Select(_ => GS.PlayerCharacterSounds));
     }
 
     [Fact]
@@ -83,6 +88,18 @@ public class PlayerTests : GameTest
 
         Assert.True(first == null);
         Assert.Equal(100 - 2 * 40, Anim("Zombies").GetInteger("CurrentLife"));
+
+        // A character that the ray hits and that is also within DistanceImpact takes the damage once.
+        CrossPlatformInputManager.SetButtonUp("Fire1");
+        Engine.Run(3f);
+        Anim("Armies").enabled = false;
+        CrossPlatformInputManager.SetButtonDown("Fire1");
+        Engine.Step();
+        var bullet = Assert.Single(Bullets);
+        GameObject.Find("Armies").transform.position = bullet.transform.position + bullet.transform.forward * 3;
+        Engine.Step();
+        Assert.True(bullet == null);
+        Assert.Equal(100 - 40, Anim("Armies").GetInteger("CurrentLife"));
     }
 
     [Fact]

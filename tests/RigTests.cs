@@ -30,6 +30,7 @@ public class RigTests : GameTest
 
         GS.ResetPosition(0);
         Assert.Equal(Quaternion.identity.ToString(), head.transform.localRotation.ToString());
+        Assert.Empty(Engine.Log);
     }
 
     [Fact]

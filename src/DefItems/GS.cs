@@ -44,7 +44,8 @@ namespace DefItems
         { return Mathf.RoundToInt(UnityEngine.Random.Range(minVal, maxVal)); }
 
         /// <summary>
-        /// Chooses the object carrying the scene's ambient audio by the upper-cased scene name.
+        /// Chooses the object carrying the scene's ambient audio by the upper-cased scene name; any
+        /// other scene uses the object that carries BackgroundSounds.
         /// </summary>
         public static AudioSource SceneAudioSource
         {
@@ -59,7 +60,7 @@ namespace DefItems
                     case "CLUBDREDD":
                         return GameObject.Find("RockClub").GetComponent<AudioSource>();
                     default:
-                        return new AudioSource();
+                        return GameObject.FindObjectOfType<BackgroundSounds>().GetComponent<AudioSource>();
                 }
             }
         }   
@@ -122,9 +123,9 @@ namespace DefItems
         public static void ResetPosition(int addYPost)
         {
             LstGO.PlayerCharacter.transform.position = new Vector3(LstGO.PlayerCharacter.transform.position.x, Mathf.RoundToInt(LstGO.PlayerCharacter.transform.position.y) + addYPost, LstGO.PlayerCharacter.transform.position.z);
-            // An all-zero quaternion, not identity; the Cardboard recenter follows so the view
-            // matches the reset player.
-            LstGO.PlayerCharacter.transform.rotation = new Quaternion(0, 0, 0, 0);
+            // The player turns back to the identity rotation, and the Cardboard recenter follows
+            // so the view matches.
+            LstGO.PlayerCharacter.transform.rotation = Quaternion.identity;
             Cardboard.SDK.Recenter();
         }
 

@@ -97,15 +97,15 @@ namespace DefItems
         }
 
         /// <summary>
-        /// Adds each object's own component and then the first one found in it or its children, so
-        /// an object holding T itself is listed twice.
+        /// Adds each object's own component, or else the first one found in its children, so each
+        /// object is listed once.
         /// </summary>
         public static List<T> FindGOWithTagLstAndType<T>(params string[] tags)
         {
             List<T> lst = new List<T>();
-            // GetComponentInChildren checks the object first, which is why the second pass repeats
-            // the first one's matches.
-            tags.ToList().ForEach(a => { lst.AddRange(GameObject.FindGameObjectsWithTag(a).Where(b => (b.GetComponent<T>() != null)).Select(c => c.GetComponent<T>())); lst.AddRange(GameObject.FindGameObjectsWithTag(a).Where(b => (b.GetComponentInChildren<T>() != null)).Select(c => c.GetComponentInChildren<T>())); });
+            // GetComponentInChildren checks the object first, so the second pass takes only objects
+            // that the first one left out.
+            tags.ToList().ForEach(a => { lst.AddRange(GameObject.FindGameObjectsWithTag(a).Where(b => (b.GetComponent<T>() != null)).Select(c => c.GetComponent<T>())); lst.AddRange(GameObject.FindGameObjectsWithTag(a).Where(b => (b.GetComponent<T>() == null && b.GetComponentInChildren<T>() != null)).Select(c => c.GetComponentInChildren<T>())); });
             return lst;
         }
     }

@@ -73,6 +73,7 @@ namespace DefItems{
 				// TryParse sets 0 when Content-Length is missing or unreadable, so an unsized or
 				// zero-length resource also reports false.
 				long.TryParse (lngLenStr, out lngLen);
+				webResponse.Close();
 			}
 			return lngLen != -1 && lngLen > 0;
 		}
@@ -135,7 +136,7 @@ namespace DefItems{
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
 		public static T GetRandomRange<T>(this List<T> curLst, int startIdx = 0){
 			// startIdx lets leading entries be left out of the pick.
-			return curLst[UnityEngine.Random.Range (startIdx, curLst.Count () - 1)];
+			return curLst[UnityEngine.Random.Range (startIdx, curLst.Count ())];
 		}
 		/// <summary>
 		/// Gets the random range.
@@ -145,7 +146,7 @@ namespace DefItems{
 		/// <param name="startIdx">Start index.</param>
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
 		public static T GetRandomRange<T>(this T[] curLst, int startIdx = 0){
-			return curLst[UnityEngine.Random.Range (startIdx, curLst.Count () - 1)];
+			return curLst[UnityEngine.Random.Range (startIdx, curLst.Count ())];
 		}
 		/// <summary>
 		/// Ranges the inc dec.
