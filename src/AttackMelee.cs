@@ -12,7 +12,7 @@ public class AttackMelee : StateMachineBehaviour {
 			animator.gameObject.transform.LookAt(DefItems.CharacterSetter.CurrentNearEnemy.transform.position);
 			// Damage is taken from the Animator's "CurrentLife"; the value is not clamped at zero.
 			DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().SetInteger("CurrentLife",DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().GetInteger("CurrentLife") - DefItems.CharacterSetter.CurrentMeleeDamage);
-			DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().SetInteger("ActionStatus",2);
+			DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().SetInteger("ActionStatus",(int)DefItems.cs.Attacking);
 			DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().SetInteger("CurrentHit",DefItems.CharacterSetter.CurrentMeleeDamage);
 			DefItems.CharacterSetter.CurrentNearEnemy.GetComponent<Animator>().SetBool("HitByMain",true);
 			// The attacker needs a HumanConfigure component with AttackSounds.

@@ -31,7 +31,7 @@ public class BulletCollider : MonoBehaviour {
 		// The flag is true only when the shooter's name is "MainCharacter".
 		obj.GetComponent<Animator>().SetBool("HitByMain",HitExceptFor == "MainCharacter");
 		obj.GetComponent<Animator>().SetInteger("CurrentLife",obj.GetComponent<Animator>().GetInteger("CurrentLife") - Damage);
-		obj.GetComponent<Animator>().SetInteger("ActionStatus",2);
+		obj.GetComponent<Animator>().SetInteger("ActionStatus",(int)DefItems.cs.Attacking);
 		// The push is along world forward, whatever the bullet's direction.
 		obj.GetComponent<Rigidbody> ().AddForce (Vector3.forward * Speed);
 

@@ -69,7 +69,7 @@ public class BulletShoot : MonoBehaviour
                     .ToList()
                     .ForEach(a =>
                     {
-                        a.GetComponent<Animator>().SetInteger("ActionStatus", a.tag == "Human" ? 5 : 3);
+                        a.GetComponent<Animator>().SetInteger("ActionStatus", a.tag == "Human" ? (int)DefItems.cs.Hit : (int)DefItems.cs.Collapse);
                         // The explosion origin is the bullet's spawn point, taken before it is
                         // moved forward below, so knockback radiates from this weapon's position.
                         a.GetComponent<Rigidbody>().AddExplosionForce(StartExplosionForce, bullet.transform.position,

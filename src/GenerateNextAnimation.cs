@@ -27,7 +27,7 @@ public class GenerateNextAnimation : StateMachineBehaviour
             if (animator.GetInteger("CurrentLife") > 0)
             {
                 // Refreshes the nearest enemy within 200 before each decision below.
-                animator.gameObject.GetComponent<AIConfigure>().NearestEnemy = CharacterSetter.GetAINearestEnemy(animator, 200, 4);
+                animator.gameObject.GetComponent<AIConfigure>().NearestEnemy = CharacterSetter.GetAINearestEnemy(animator, 200, (int)cs.Dead);
 
                 if (animator.GetInteger("ActionStatus") == (int)cs.Collapse) { CharacterSetter.MakeCollapse(animator, animator.GetInteger("ActionStatus")); }
                 else
@@ -78,7 +78,7 @@ public class GenerateNextAnimation : StateMachineBehaviour
         {
             if (animator.GetInteger("Action") == (int)cs.Attacking && animator.GetInteger("CurrentLife") > 0)
             {
-                animator.gameObject.GetComponent<AIConfigure>().NearestEnemy = CharacterSetter.GetAINearestEnemy(animator, 200, 4);
+                animator.gameObject.GetComponent<AIConfigure>().NearestEnemy = CharacterSetter.GetAINearestEnemy(animator, 200, (int)cs.Dead);
 
                 if (animator.GetInteger("ActionStatus") == (int)cs.Collapse) { CharacterSetter.MakeCollapse(animator, animator.GetInteger("ActionStatus")); }
                 else if (animator.GetBool("HitByMain") || GetNearestEnemy(animator) != null)

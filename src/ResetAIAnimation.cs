@@ -6,12 +6,12 @@ public class ResetAIAnimation : StateMachineBehaviour {
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Only zombies at status 3 and humans at status 5 are reset to 0. Other tags and values
+        // Only zombies at Collapse and humans at Hit are reset to Idling. Other tags and values
         // stay as they are.
-        if ((animator.gameObject.tag == "Zombies" && animator.GetInteger("ActionStatus") == 3) || 
-            (animator.gameObject.tag == "Human" && animator.GetInteger("ActionStatus") == 5))
+        if ((animator.gameObject.tag == "Zombies" && animator.GetInteger("ActionStatus") == (int)DefItems.cs.Collapse) || 
+            (animator.gameObject.tag == "Human" && animator.GetInteger("ActionStatus") == (int)DefItems.cs.Hit))
         {
-            animator.SetInteger("ActionStatus", 0);
+            animator.SetInteger("ActionStatus", (int)DefItems.cs.Idling);
         }
     }
 }

@@ -8,18 +8,18 @@ public class ResetParamAnimation : StateMachineBehaviour {
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Status 0 clears Action 3. Status 2 applies a hit or a death. Status 4 picks a death
+        // Idling clears a Collapse action. Attacking applies a hit or a death. Dead picks a death
         // animation.
         switch (animator.GetInteger("ActionStatus"))
         {
-            case 0:
-                if (animator.GetInteger("Action") == 3) { animator.SetInteger("Action", 0); }
+            case (int)cs.Idling:
+                if (animator.GetInteger("Action") == (int)cs.Collapse) { animator.SetInteger("Action", (int)cs.Idling); }
                 break;
-            case 2:
+            case (int)cs.Attacking:
                 //  Hitten by Zombie
                 if (animator.GetInteger("CurrentLife") <= 0)
                 {
-                    animator.SetInteger("ActionStatus", 4);
+                    animator.SetInteger("ActionStatus", (int)cs.Dead);
                     // A random whole number from 1 to MaxDeath. With MaxDeath 3 it gives 1, 2 or
                     // 3.
                     animator.SetFloat("ActionLevel", Mathf.RoundToInt(UnityEngine.Random.Range(1f,
@@ -40,7 +40,7 @@ public class ResetParamAnimation : StateMachineBehaviour {
                         animator.gameObject, false);
                 }
                 break;
-            case 4:
+            case (int)cs.Dead:
                 animator.SetFloat("ActionLevel", Mathf.RoundToInt(UnityEngine.Random.Range(1f, 
                     animator.GetFloat("MaxDeath"))));
                 break;
@@ -49,10 +49,10 @@ public class ResetParamAnimation : StateMachineBehaviour {
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Living characters go back to status 0. Otherwise an interstitial is loaded and the
+        // Living characters go back to Idling. Otherwise an interstitial is loaded and the
         // profile saved.
         if (animator.GetInteger("CurrentLife") > 0) { 
-            animator.SetInteger("ActionStatus", 0);
+            animator.SetInteger("ActionStatus", (int)cs.Idling);
         }
         else
         {

@@ -19,7 +19,7 @@ public class SetAction : MonoBehaviour {
 	  // Cleared every frame so the label stays empty while the character is idle or the scene is
 	  // not listed below.
 	  CurrentAction.text = String.Empty;
-		if (DefItems.LstGO.PlayerCharacter.GetComponent<Animator> ().GetInteger ("Action") != 0) {
+		if (DefItems.LstGO.PlayerCharacter.GetComponent<Animator> ().GetInteger ("Action") != (int)DefItems.cs.Idling) {
 			switch (DefItems.GS.GetCurrentScene) {
 				case "MARSDISCO":
 					{

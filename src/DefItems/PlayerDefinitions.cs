@@ -575,10 +575,10 @@ namespace DefItems{
 		/// </summary>
 		/// <param name="obj">Object.</param>
 		public static void GiveLife(GameObject obj){
-			// Resetting ActionStatus to 0 lets MakeDead and MakeCollapse fire again for this
+			// Resetting ActionStatus to Idling lets MakeDead and MakeCollapse fire again for this
 			// object.
 			obj.GetComponent<Animator> ().SetInteger ("CurrentLife", obj.GetComponent<AIConfigure>().Life);
-			obj.GetComponent<Animator> ().SetInteger ("ActionStatus", 0);
+			obj.GetComponent<Animator> ().SetInteger ("ActionStatus", (int)cs.Idling);
 			obj.GetComponent<Animator> ().SetFloat ("ActionLevel", 1);
 			if (obj.GetComponent<CharacterController>() != null)
 				obj.GetComponent<CharacterController> ().enabled = true;
