@@ -38,18 +38,18 @@ public class AnimalRandomAnimator : MonoBehaviour {
 	void Update () {
 		if (Time.time >= myTimer) 
 		{
-			var fndtarg = GameObject.FindGameObjectsWithTag ("Zombies");
+			var foundTargets = GameObject.FindGameObjectsWithTag ("Zombies");
 			gameObject.GetComponent<Animation> ().clip = GetClipByIndex(UnityEngine.Random.Range (0, anim.GetClipCount()));
 			gameObject.GetComponent<Animation> ().Play (PlayMode.StopAll);
 			myTimer = Time.time + UnityEngine.Random.Range(5f,10f);
 
 			// The int upper bound is exclusive, so any zombie can be picked. With no zombies the
 			// previous target is kept.
-			if (fndtarg.Length > 0)
-				targetTransform = fndtarg [UnityEngine.Random.Range (0, fndtarg.Length)].transform;
+			if (foundTargets.Length > 0)
+				targetTransform = foundTargets [UnityEngine.Random.Range (0, foundTargets.Length)].transform;
 
 			myTimer = Time.time + UnityEngine.Random.Range (5f, 10f);
-			fndtarg = null;
+			foundTargets = null;
 
 
 		}

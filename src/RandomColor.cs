@@ -16,10 +16,10 @@ public class RandomColor : MonoBehaviour {
     void Update () { 
         // myTimer sets the once-per-second pace. The wait inside the coroutine delays nothing
         // here.
-        if (Time.time >= myTimer){ StartCoroutine(Changecolor()); myTimer = Time.time + 1f; }
+        if (Time.time >= myTimer){ StartCoroutine(ChangeColor()); myTimer = Time.time + 1f; }
 	}
     
-    IEnumerator Changecolor()
+    IEnumerator ChangeColor()
     {
         // Using .material gives this renderer its own copy of the material.
         if (GetComponent<Renderer>()) { GetComponent<Renderer>().material.color = new Color(Random.value, Random.value, Random.value, 1); }

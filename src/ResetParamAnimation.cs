@@ -56,7 +56,7 @@ public class ResetParamAnimation : StateMachineBehaviour {
         }
         else
         {
-            LstGO.CardboardMain.GetComponent<VRModeEnabled>().AdsDsplyr.LoadInterstitial();
+            LstGO.CardboardMain.GetComponent<VRModeEnabled>().AdsDisplayer.LoadInterstitial();
             CharacterSetter.SaveProfile();
         }
     }

@@ -24,12 +24,12 @@ public class VRModeEnabled : MonoBehaviour {
 		// In VR the controls are centred on one eye: width/4 is the middle of the left half, for
 		// example 480 on a 1920-wide screen. Otherwise width/2 is used.
 		DefItems.LstGO.ControlsToBind.transform.position = new Vector3(Screen.width/(cb.VRModeEnabled ? 4 : 2),DefItems.LstGO.ControlsToBind.transform.position.y);
-		// ShowAds is added at run time, and AdsDsplyr looks it up on MainCamera.
+		// ShowAds is added at run time, and AdsDisplayer looks it up on MainCamera.
 		MainCamera.AddComponent<ShowAds>();
-		AdsDsplyr.ShowBanner ();
+		AdsDisplayer.ShowBanner ();
 	}
 
-	public ShowAds AdsDsplyr{
+	public ShowAds AdsDisplayer{
 		get{
 		return MainCamera.GetComponent<ShowAds> ();
 		}

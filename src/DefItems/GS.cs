@@ -232,13 +232,13 @@ namespace DefItems
 
         public static void ShareWithFriends(string msg, string img)
         {
-            FB.ShareLink(new System.Uri("http://www.app-news.example/Account/SelectedBlog/BelroLio-app---Android-IPhone-IPad-or-Tablets-79"), "BelroLio - In  Android Google Play or IPhone App Store", msg, new System.Uri(img), ShareResultsCAllBack);
+            FB.ShareLink(new System.Uri("http://www.app-news.example/Account/SelectedBlog/BelroLio-app---Android-IPhone-IPad-or-Tablets-79"), "BelroLio - In  Android Google Play or IPhone App Store", msg, new System.Uri(img), ShareResultsCallBack);
         }
 
         /// <summary>
         /// Any non-empty raw result awards 5 points, including cancelled or failed shares.
         /// </summary>
-        private static void ShareResultsCAllBack(IResult result)
+        private static void ShareResultsCallBack(IResult result)
         {
             if(!string.IsNullOrEmpty(result.RawResult))
             {

@@ -50,9 +50,9 @@ namespace DefItems{
 	/// </summary>
 	public static class ExtMet{
 		/// <summary>
-		/// Webs the file exists.
+		/// Checks whether a file exists at the web address.
 		/// </summary>
-		/// <returns><c>true</c>, if file exists was webed, <c>false</c> otherwise.</returns>
+		/// <returns><c>true</c>, if the file exists and is not empty, <c>false</c> otherwise.</returns>
 		/// <param name="uri">URI.</param>
 		public static bool WebFileExists(this string uri){
 			long lngLen = -1;
@@ -98,9 +98,9 @@ namespace DefItems{
 		}
 
 		/// <summary>
-		/// Ises it in.
+		/// Checks whether the value is one of the items.
 		/// </summary>
-		/// <returns><c>true</c>, if it in was ised, <c>false</c> otherwise.</returns>
+		/// <returns><c>true</c>, if the value is in the items, <c>false</c> otherwise.</returns>
 		/// <param name="curVal">Current value.</param>
 		/// <param name="itms">Items.</param>
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
@@ -258,21 +258,21 @@ namespace DefItems{
 		/// <returns>The AI near nearest enemy.</returns>
 		/// <param name="anim">Animator.</param>
 		/// <param name="Distance">Distance.</param>
-		/// <param name="deadActionSatus">Dead action satus.</param>
-		public static GameObject GetAINearestEnemy(Animator anim, float Distance, float deadActionSatus){
+		/// <param name="deadActionStatus">Dead action status.</param>
+		public static GameObject GetAINearestEnemy(Animator anim, float Distance, float deadActionStatus){
 			// The search is skipped only when this AI is in the dead status and has no life left.
 			// Either condition alone still lets it search.
-			if (anim.GetInteger ("ActionStatus") != deadActionSatus || anim.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0) {
-				var enev = LstGO.FindGOWithTagLsts (anim.gameObject.GetComponent<AIConfigure>().EnemiesTag);
+			if (anim.GetInteger ("ActionStatus") != deadActionStatus || anim.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0) {
+				var enemies = LstGO.FindGOWithTagLsts (anim.gameObject.GetComponent<AIConfigure>().EnemiesTag);
 				// Candidates must be within Distance and pass the same alive test.
-				var objEnev = enev.Where (a => Vector3.Distance (anim.transform.position, a.transform.position) < Distance && (a.GetComponent<Animator> ().GetInteger ("ActionStatus") != deadActionSatus || a.GetComponent<Animator>().GetInteger("CurrentLife") > 0)).ToList ();
-				var nearObj = objEnev.OrderBy ((a) => Vector3.Distance (anim.transform.position, a.transform.position)).FirstOrDefault ();
+				var inRange = enemies.Where (a => Vector3.Distance (anim.transform.position, a.transform.position) < Distance && (a.GetComponent<Animator> ().GetInteger ("ActionStatus") != deadActionStatus || a.GetComponent<Animator>().GetInteger("CurrentLife") > 0)).ToList ();
+				var nearObj = inRange.OrderBy ((a) => Vector3.Distance (anim.transform.position, a.transform.position)).FirstOrDefault ();
 				// The player is matched by name. Registering here is what makes this AI visible to
 				// GetPlayerNearestEnemy. Any other nearest target, or none, unregisters it.
 				if (nearObj != null && nearObj.name == LstGO.PlayerCharacter.name) {
 					CharacterSetter.AddEnemy (anim.gameObject);
 				} else {
-					CharacterSetter.RemovEnemy (anim.gameObject);
+					CharacterSetter.RemoveEnemy (anim.gameObject);
 				}
 				return nearObj;
 			}
@@ -288,8 +288,8 @@ namespace DefItems{
 			// Destroyed and dead entries are pruned before the search. Any exception yields null
 			// instead of propagating.
 			lstEnemies.RemoveAll((a)=>a == null || a.GetComponent<Animator>().GetInteger("CurrentLife")<=0);
-			var objEnev = lstEnemies.Where (a => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position) < Distance && a.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0).ToList ();
-				return objEnev.OrderBy ((a) => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position)).FirstOrDefault ();
+			var inRange = lstEnemies.Where (a => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position) < Distance && a.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0).ToList ();
+				return inRange.OrderBy ((a) => Vector3.Distance (LstGO.PlayerCharacter.transform.position, a.transform.position)).FirstOrDefault ();
 			} catch (Exception) {
 			  return null;		
 			}
@@ -307,11 +307,11 @@ namespace DefItems{
 			}
 		}
 		/// <summary>
-		/// Removs the enemy.
+		/// Removes the enemy.
 		/// </summary>
 		/// <param name="obj">Object.</param>
 
-		public static void RemovEnemy(GameObject obj)
+		public static void RemoveEnemy(GameObject obj)
 		{
 			if (lstEnemies.Contains (obj)) {
 				lstEnemies.Remove (obj);
