@@ -88,7 +88,7 @@ public class AddEnemies : MonoBehaviour {
 		animator.applyRootMotion = true;
 		// X spans from position.x - minX to position.x + maxX, e.g. x=100, minX=20, maxX=30 gives
 		// 80..130; height is the shared city terrain height.
-		var cloned = GameObject.Instantiate(enemies[curEnemiesIdx],new Vector3(Random.Range(transform.localPosition.x - minX,transform.localPosition.x + maxX),DefItems.GS.cityTerrainHeight,Random.Range(transform.localPosition.z - minZ,transform.localPosition.z + maxZ)),RotateNow(enemies[curEnemiesIdx]));
+		GameObject.Instantiate(enemies[curEnemiesIdx],new Vector3(Random.Range(transform.localPosition.x - minX,transform.localPosition.x + maxX),DefItems.GS.cityTerrainHeight,Random.Range(transform.localPosition.z - minZ,transform.localPosition.z + maxZ)),RotateNow(enemies[curEnemiesIdx]));
 
 		curEnemiesIdx = curEnemiesIdx + 1;
 

@@ -84,7 +84,7 @@ public class AddHuman : MonoBehaviour {
 		animator.applyRootMotion = true;
 		// Z spans from position.z - minZ to position.z + maxZ, e.g. z=50, minZ=10, maxZ=10 gives
 		// 40..60.
-		var cloned = GameObject.Instantiate(humans[curHumanIdx],new Vector3(Random.Range(transform.localPosition.x - minX,transform.localPosition.x + maxX),DefItems.GS.cityTerrainHeight,Random.Range(transform.localPosition.z - minZ,transform.localPosition.z + maxZ)),RotateNow(humans[curHumanIdx]));
+		GameObject.Instantiate(humans[curHumanIdx],new Vector3(Random.Range(transform.localPosition.x - minX,transform.localPosition.x + maxX),DefItems.GS.cityTerrainHeight,Random.Range(transform.localPosition.z - minZ,transform.localPosition.z + maxZ)),RotateNow(humans[curHumanIdx]));
 
 		curHumanIdx = curHumanIdx + 1;
 

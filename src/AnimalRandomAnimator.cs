@@ -49,7 +49,6 @@ public class AnimalRandomAnimator : MonoBehaviour {
 				targetTransform = foundTargets [UnityEngine.Random.Range (0, foundTargets.Length)].transform;
 
 			myTimer = Time.time + UnityEngine.Random.Range (5f, 10f);
-			foundTargets = null;
 
 
 		}

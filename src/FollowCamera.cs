@@ -1,8 +1,4 @@
-using System;
-using System.Runtime.Serialization.Formatters.Binary;
-using DefItems;
 using UnityEngine;
-using Random = System.Random;
 
 public class FollowCamera : MonoBehaviour {
 	public GameObject target;

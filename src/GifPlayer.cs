@@ -7,7 +7,7 @@ public class GifPlayer : MonoBehaviour
     public string fileName;
     public int startFrame;
     public int endFrame;
-    List<string> materials;
+    List<string> frameNames;
     float myTimer = 0f;
 
     /// <summary>
@@ -15,13 +15,10 @@ public class GifPlayer : MonoBehaviour
     /// </summary>
     void Start()
     {
-        materials = new List<string>();
-        string fName = string.Empty;
-
+        frameNames = new List<string>();
         while (startFrame < endFrame+1)
         {
-            fName = fileName + startFrame.ToString();
-            materials.Add(fName);
+            frameNames.Add(fileName + startFrame.ToString());
             startFrame++;
         }
 
@@ -32,12 +29,12 @@ public class GifPlayer : MonoBehaviour
     void Update()
     {
         // Frames advance every 0.1 s; after the last, a 5 s pause precedes restarting.
-        if (Time.time - myTimer > (startFrame < materials.Count ? .1 : 5))
+        if (Time.time - myTimer > (startFrame < frameNames.Count ? .1 : 5))
         {
-            if (startFrame < materials.Count)
+            if (startFrame < frameNames.Count)
             {
                  // A missing resource gives a null texture.
-                 GetComponent<Renderer>().material.mainTexture = Resources.Load(materials[startFrame]) as Texture;
+                 GetComponent<Renderer>().material.mainTexture = Resources.Load(frameNames[startFrame]) as Texture;
                 startFrame++;
             }
             else

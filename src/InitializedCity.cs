@@ -102,8 +102,8 @@ public class InitializedCity : MonoBehaviour
 
 			void FixedUpdate ()
 			{
-						// timeInterval is the next run time. Line 123 pushes it 3 s ahead, so this
-						// block runs at most once every 3 seconds.
+						// timeInterval is the next run time. The end of this block pushes it 3 s
+						// ahead, so this block runs at most once every 3 seconds.
 						if (Time.time >= timeInterval) {
 									DefItems.LstGO.FindGOWithTagLsts (new[] { ArmiesTags, HumanTags, ZombiesTags, AnimalTags }).Where (a => a.transform.position.y < humanDepthDetection).ToList ().ForEach (a => DetectBelowThenRelocate (a, humanDepthDetection));
 
@@ -138,7 +138,7 @@ public class InitializedCity : MonoBehaviour
 															// not tagged "Fishes" land on the terrain, and fish
 															// get a height near the player.
 															if (DefItems.LstGO.PlayerCharacter.transform.position.y <= 60)
-																		DetectDistanceThenRelocate (c, c.tag == "Fishes" ? false : true);
+																		DetectDistanceThenRelocate (c, c.tag != "Fishes");
 												});
 									}
 
@@ -172,7 +172,7 @@ public class InitializedCity : MonoBehaviour
 												anim.runtimeAnimatorController = (Resources.Load (AC) as RuntimeAnimatorController);
 												anim.applyRootMotion = true;
 									}
-									var instant = Instantiate (obj, prevObj.transform.position + prevObj.transform.forward * UnityEngine.Random.Range (minP, maxP), RotateNow (obj)) as GameObject;
+									var instant = Instantiate (obj, prevObj.transform.position + prevObj.transform.forward * UnityEngine.Random.Range (minP, maxP), RotateNow (obj));
 									prevObj = instant;
 									//add tag
 									instant.tag = objTag;

@@ -23,7 +23,6 @@ public class MoveRandom : MonoBehaviour {
 								if (objs.Length > 0)
 										targetTransform = objs [UnityEngine.Random.Range (0, objs.Length)].transform;
 								myTimer = Time.time + UnityEngine.Random.Range (5f, 10f);
-								objs = null;
 						}
 				
 						if (targetTransform != null)

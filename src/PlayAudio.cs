@@ -8,8 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityStandardAssets.Characters.ThirdPerson;
 using DefItems;
-using ExtMet = DefItems.ExtMet;
-using PlayerProfile = DefItems.PlayerProfile;
 
 /// <summary>
 /// This class stores the various audio sources and files and plays them
@@ -62,8 +60,7 @@ public class PlayAudio : MonoBehaviour
                     {
                         if (File.Exists(a))
                         {
-                            AudioClip aClip;
-                            aClip = new WWW(ExtMet.ToWWWFile(a)).GetAudioClip(false, true);
+                            AudioClip aClip = new WWW(ExtMet.ToWWWFile(a)).GetAudioClip(false, true);
                             aClip.name = a;
                             source.Add(aClip);
                         }
@@ -207,8 +204,7 @@ public class PlayAudio : MonoBehaviour
                 string fileFullPath =
                     ExtMet.FormatPath(url) + currentTrack.ToString() + ".mp3";
                 while (ExtMet.WebFileExists(fileFullPath)) {
-                    AudioClip aClip;
-                    aClip = new WWW(fileFullPath).GetAudioClip(false, true);
+                    AudioClip aClip = new WWW(fileFullPath).GetAudioClip(false, true);
                     aClip.name = fileFullPath;
                     source.Add(aClip);
                     currentTrack++;
@@ -225,8 +221,7 @@ public class PlayAudio : MonoBehaviour
     private void AddButtonFiles()
     {
         string curPath = curDirCaption + EventSystem.current.currentSelectedGameObject.GetComponentInChildren<Text>().text;
-        AudioClip aClip;
-        aClip = new WWW(ExtMet.ToWWWFile(curPath)).GetAudioClip(false, true);
+        AudioClip aClip = new WWW(ExtMet.ToWWWFile(curPath)).GetAudioClip(false, true);
         aClip.name = curPath;
         source.Add(aClip);
         Destroy(EventSystem.current.currentSelectedGameObject);

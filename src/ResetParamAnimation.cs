@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using DefItems;
-using ExtMet = DefItems.ExtMet;
-using PlayerProfile = DefItems.PlayerProfile;
 
 public class ResetParamAnimation : StateMachineBehaviour {
 

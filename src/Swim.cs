@@ -51,7 +51,6 @@ public class Swim : MonoBehaviour
                     anim.Play(PlayMode.StopAll);
                 }
                 myTimer = Time.time + Random.Range(5f, 10f);
-                gameObjectList = null;
             }
             if (targetTransform != null)
             {

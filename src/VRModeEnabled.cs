@@ -67,7 +67,7 @@ public class VRModeEnabled : MonoBehaviour {
 	void LateUpdate () {
         // Runs after Update and zeroes the rig's own rotation, so the spines copy only the head's
         // local angles.
-        transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+        transform.localEulerAngles = Vector3.zero;
         Spines.ToList().ForEach(itm => {
             itm.transform.localEulerAngles = headCamera.transform.localEulerAngles;
         });

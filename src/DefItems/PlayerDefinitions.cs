@@ -121,8 +121,7 @@ namespace DefItems{
 			var lst = curLst.Where(a => !LstSoundsPlayed.Contains(a.name));
 			if (lst.Count () <= 0) {
 				// Only this list's names are cleared. Other lists keep their played history.
-				var h1 = curLst.Where (b => LstSoundsPlayed.Contains (b.name)).ToList ();
-				h1.ForEach (a => LstSoundsPlayed.Remove (a.name));
+				curLst.Where (b => LstSoundsPlayed.Contains (b.name)).ToList ().ForEach (a => LstSoundsPlayed.Remove (a.name));
 			}
 			LstSoundsPlayed.Add(lst.FirstOrDefault().name);
 			return lst.FirstOrDefault();
@@ -262,7 +261,7 @@ namespace DefItems{
 		public static GameObject GetAINearestEnemy(Animator anim, float Distance, float deadActionStatus){
 			// The search is skipped only when this AI is in the dead status and has no life left.
 			// Either condition alone still lets it search.
-			if (anim.GetInteger ("ActionStatus") != deadActionStatus || anim.GetComponent<Animator> ().GetInteger ("CurrentLife") > 0) {
+			if (anim.GetInteger ("ActionStatus") != deadActionStatus || anim.GetInteger ("CurrentLife") > 0) {
 				var enemies = LstGO.FindGOWithTagLsts (anim.gameObject.GetComponent<AIConfigure>().EnemiesTag);
 				// Candidates must be within Distance and pass the same alive test.
 				var inRange = enemies.Where (a => Vector3.Distance (anim.transform.position, a.transform.position) < Distance && (a.GetComponent<Animator> ().GetInteger ("ActionStatus") != deadActionStatus || a.GetComponent<Animator>().GetInteger("CurrentLife") > 0)).ToList ();

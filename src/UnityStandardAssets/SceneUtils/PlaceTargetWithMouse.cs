@@ -13,7 +13,7 @@ namespace UnityStandardAssets.SceneUtils
         {
             if (Input.GetMouseButtonDown(0))
             {
-                var pos = new Ray(Camera.main.ScreenPointToRay(Input.mousePosition).origin, Camera.main.ScreenPointToRay(Input.mousePosition).direction);
+                var pos = Camera.main.ScreenPointToRay(Input.mousePosition);
 
                 RaycastHit hit;
 				// Nothing moves when the click hits no collider.
