@@ -20,7 +20,7 @@ public class VRModeEnabled : MonoBehaviour {
 		cb= GetComponent<Cardboard> ();
         CurrentAction = DefItems.LstGO.CurrentAction;
 		headCamera= cb.GetComponentInChildren<CardboardHead> ();
-		cb.VRModeEnabled = DefItems.GS.iSVRModeEnabled;
+		cb.VRModeEnabled = DefItems.GS.IsVRModeEnabled;
 		// In VR the controls are centred on one eye: width/4 is the middle of the left half, for
 		// example 480 on a 1920-wide screen. Otherwise width/2 is used.
 		DefItems.LstGO.ControlsToBind.transform.position = new Vector3(Screen.width/(cb.VRModeEnabled ? 4 : 2),DefItems.LstGO.ControlsToBind.transform.position.y);
@@ -46,7 +46,7 @@ public class VRModeEnabled : MonoBehaviour {
         }
 		// The input method is reapplied every frame, so a change to the touch setting takes effect
 		// without a reload.
-		if (!DefItems.GS.iSTouchScreen) {
+		if (!DefItems.GS.IsTouchScreen) {
 			CrossPlatformInputManager.SwitchActiveInputMethod (CrossPlatformInputManager.ActiveInputMethod.Keyboard);
 		} else {
 			CrossPlatformInputManager.SwitchActiveInputMethod (CrossPlatformInputManager.ActiveInputMethod.Touch);
@@ -55,11 +55,11 @@ public class VRModeEnabled : MonoBehaviour {
 		// recreates them.
 		foreach(GameObject touchControlGO in GameObject.FindGameObjectsWithTag("TouchControls"))
 		{
-			if (!DefItems.GS.iSTouchScreen) {
+			if (!DefItems.GS.IsTouchScreen) {
                 Destroy(touchControlGO);
 			}
 		}
-		BackCamera.SetActive (!DefItems.GS.iSVRModeEnabled);
+		BackCamera.SetActive (!DefItems.GS.IsVRModeEnabled);
         transform.localPosition = new Vector3(transform.localPosition.x, cb.VRModeEnabled?20.86f:23f,1.8f);
         CurrentAction.transform.localPosition = new Vector3(CurrentAction.transform.localPosition.x, cb.VRModeEnabled ? 20f : 13f, CurrentAction.transform.localPosition.z);
     }

@@ -13,7 +13,7 @@ public class RigTests : GameTest
     [Fact]
     public void VRModePlacesControlsOnOneEyeDropsTouchControlsAndTurnsWithTheHead()
     {
-        GS.iSVRModeEnabled = true;
+        GS.IsVRModeEnabled = true;
         Load(Scenes.City);
         var head = GameObject.Find("Head");
         head.transform.localRotation = Quaternion.Euler(new Vector3(10, 20, 0));
@@ -36,7 +36,7 @@ public class RigTests : GameTest
     [Fact]
     public void OutsideVRModeControlsAreCentredWithTouchAndTheBackCamera()
     {
-        GS.iSTouchScreen = true;
+        GS.IsTouchScreen = true;
         Load(Scenes.City);
 
         Engine.Run(0.1f);
@@ -50,7 +50,7 @@ public class RigTests : GameTest
     [Fact]
     public void ClubRecentresTheMusicMenuWhileAMenuIsShown()
     {
-        GS.iSVRModeEnabled = true;
+        GS.IsVRModeEnabled = true;
         Load(Scenes.DanceClub);
         Engine.Step();
         GameObject.Find("MainCharacter").GetComponent<ThirdPersonUserControl>().MenuShown = true;

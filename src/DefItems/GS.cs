@@ -11,7 +11,7 @@ namespace DefItems
 {
     public static class GS
     {
-        public static bool iSVRModeEnabled;
+        public static bool IsVRModeEnabled;
 
         /// <summary>
         /// True only near the beach while the player is at or below height 90.
@@ -19,7 +19,7 @@ namespace DefItems
         public static bool IsCharUnderSea
         { get { return (currentNearBy == "Beach" && LstGO.PlayerCharacter.transform.position.y <= 90); } }
 
-        public static bool iSTouchScreen;
+        public static bool IsTouchScreen;
 
         public static string currentNearBy;
 
